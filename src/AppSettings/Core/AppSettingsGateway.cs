@@ -1,0 +1,13 @@
+using Garvotor.Fenix.AppSettings.Core.Domain;
+using UniRx;
+
+namespace Garvotor.Fenix.AppSettings.Core
+{
+    public interface AppSettingsGateway
+    {
+        /// <summary>
+        /// Supplies AppSettings asynchronously as an observable.
+        /// </summary>
+        IObservable<AppSettings> retrieveAppSettings();
+    }
+}

@@ -1,0 +1,12 @@
+namespace Garvotor.Fenix.Shop.Domain
+{
+    /// <summary>
+    /// Units for a subscription length; order sets int values.
+    /// </summary>
+    public enum SubscriptionTimeUnit
+    {
+        Months,
+        Days,
+        Years
+    }
+}
