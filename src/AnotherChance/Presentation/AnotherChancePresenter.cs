@@ -10,7 +10,6 @@ using Garvotor.Fenix.Tutorial.Domain;
 using Garvotor.Fenix.Tutorial.Presentation.Events;
 using Garvotor.Utilities.Rx;
 using UniRx;
-using Result = Garvotor.Fenix.AnotherChance.Presentation.AnotherChanceController.Result;
 
 namespace Garvotor.Fenix.AnotherChance.Presentation
 {
@@ -146,7 +145,7 @@ namespace Garvotor.Fenix.AnotherChance.Presentation
 
         private static Result CreateResult(bool accepted)
         {
-            return accepted ? Result.OfferAccepted : Result.OfferDenied;
+            return accepted ? Result.Used : Result.Dismissed;
         }
     }
 }

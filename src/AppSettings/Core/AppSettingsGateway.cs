@@ -8,6 +8,6 @@ namespace Garvotor.Fenix.AppSettings.Core
         /// <summary>
         /// Supplies AppSettings asynchronously as an observable.
         /// </summary>
-        IObservable<AppSettings> retrieveAppSettings();
+        IObservable<Domain.AppSettings> retrieveAppSettings();
     }
 }

@@ -179,7 +179,7 @@ namespace Garvotor.Fenix.Authentication.Presentation
         }
 
         /// <summary>
-        /// The reason decides the next step: UserNotFound offers sign-up, SocialUser asks for a
+        /// The reason decides the next step: UserNotFound offers sign-up, UserHasPassword asks for a
         /// password, UserHasNoPassword offers recovery, the rest show alerts. A reason not listed
         /// here does nothing.
         /// </summary>
@@ -197,7 +197,7 @@ namespace Garvotor.Fenix.Authentication.Presentation
             {
                 registrationModal.ShowInvalidPasswordAlert();
             }
-            else if (loginError.Result == LoginErrorReason.SocialUser)
+            else if (loginError.Result == LoginErrorReason.UserHasPassword)
             {
                 GetView().ShowPasswordInput();
                 metrics.LogInWithEmail(loginError.Result);
@@ -233,7 +233,7 @@ namespace Garvotor.Fenix.Authentication.Presentation
             // Only a successful result leaves the screen; any other result keeps the player here.
             loginWithFacebook().Subscribe(result =>
             {
-                if (result.Result == LoginWithFacebookResult.Results.Success)
+                if (result.Result == LoginWithFacebook.Result.Success)
                 {
                     PresentDashboard();
                 }

@@ -63,7 +63,7 @@ namespace Garvotor.Fenix.Authentication.Presentation
             LoaderPresenter.ShowLoading(loginWithFacebook(), loader).Subscribe(loginWithFacebookResult =>
             {
                 // Any other result leaves the player on the landing screen.
-                if (loginWithFacebookResult.Result == LoginWithFacebookResult.Results.Success)
+                if (loginWithFacebookResult.Result == LoginWithFacebook.Result.Success)
                 {
                     PresentHome();
                 }

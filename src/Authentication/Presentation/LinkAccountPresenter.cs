@@ -131,7 +131,7 @@ namespace Garvotor.Fenix.Authentication.Presentation
                 .Execute()
                 .Subscribe(result =>
                 {
-                    if (result.Result == LoginWithFacebookResult.Results.Success)
+                    if (result.Result == LoginWithFacebook.Result.Success)
                     {
                         OnLink();
                     }

@@ -4,7 +4,7 @@ using Garvotor.Fenix.Authentication.Core.Infrastructure;
 using Garvotor.Fenix.BattleMode.Core.Domain;
 using Garvotor.Fenix.BattleMode.Infraestructure.Request;
 using Garvotor.Fenix.BattleMode.Infraestructure.Response;
-using Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Core.Domain;
 using Functional.Maybe;

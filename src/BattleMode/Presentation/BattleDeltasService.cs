@@ -1,4 +1,3 @@
-using Garvotor.Fenix.BattleMode.Core.BoardGeneration.Slices;
 using Garvotor.Fenix.BattleMode.Core.Domain;
 using Garvotor.Fenix.Shared.Core.Domain;
 using UniRx;

@@ -10,7 +10,7 @@ using Garvotor.Fenix.Shared.Presentation;
 using Garvotor.Fenix.Shared.UnityDelivery;
 using Garvotor.Translation;
 using Garvotor.Utilities.Rx;
-using Functional;
+using Functional.Maybe;
 using UniRx;
 
 namespace Garvotor.Fenix.BattleMode.Presentation
@@ -76,7 +76,7 @@ namespace Garvotor.Fenix.BattleMode.Presentation
         {
             // A winner with no crown reward in the list still sees the crown area, showing 0. Any
             // other status hides the crowns.
-            if (status == TeamStatus.WINNER)
+            if (status == TeamStatus.WIN)
                 rewards.FirstMaybe(byCrownReward())
                     .Do(reward => { GetView().ShowCrownsAsRewards(reward.amount); })
                     .DoWhenAbsent(() => { GetView().ShowCrownsAsRewards(0); });

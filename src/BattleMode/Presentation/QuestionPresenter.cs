@@ -308,7 +308,7 @@ namespace Garvotor.Fenix.BattleMode.Presentation
         {
             return anotherChancePresenter
                 .Present(Metrics.Placement.BattleMode, tryToUseAnotherChance.Execute, PresentShop)
-                .SelectMany(result => result == Result.SUCCESS ? UseAnotherChance() : Lose());
+                .SelectMany(result => result == Result.Used ? UseAnotherChance() : Lose());
         }
 
         private IObservable<Unit> UseAnotherChance()

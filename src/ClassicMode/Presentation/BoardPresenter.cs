@@ -18,7 +18,6 @@ using Garvotor.Fenix.Shared.Core.Domain;
 using Garvotor.Fenix.Shared.Core.Service;
 using Garvotor.Fenix.Shared.Infrastructure;
 using Garvotor.Fenix.Shared.Presentation;
-using Garvotor.Fenix.Shared.Presentation.Reactive;
 using Garvotor.Fenix.Shared.UnityDelivery.Ads;
 using Garvotor.Fenix.Tutorial.Presentation.Events;
 using Garvotor.Utilities.Rx;

@@ -1,5 +1,4 @@
 using System;
-using Garvotor.Fenix.ClassicMode.UnityDelivery.Widgets.Roulette;
 using Garvotor.Fenix.ClassicMode.Core.Actions.Messages;
 using Garvotor.Fenix.Shared.Core;
 using UniRx;

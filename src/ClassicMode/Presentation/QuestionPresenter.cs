@@ -19,14 +19,12 @@ using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Core.Domain;
 using Garvotor.Fenix.Shared.Core.Service;
 using Garvotor.Fenix.Shared.Infrastructure;
-using Garvotor.Fenix.Shared.Infrastructure.Parameters;
 using Garvotor.Fenix.Shared.Presentation;
 using Garvotor.Fenix.Shared.UnityDelivery.View;
 using Garvotor.Fenix.Tutorial.Presentation.Events;
 using Garvotor.Utilities.Rx;
 using Functional.Maybe;
 using UniRx;
-using Utils;
 
 namespace Garvotor.Fenix.ClassicMode.Presentation {
     public class QuestionPresenter : Hideable

@@ -90,7 +90,7 @@ namespace Garvotor.Fenix.Dock.Presentation
 
         private readonly DockWidgetNavigator navigator;
         private readonly GamesBadgeService gamesBadgeService;
-        private readonly UniRx.IObservable<Notification> notifications;
+        private readonly IObservable<Notification> notifications;
         private readonly ModalWidget generalPopUpWidget;
         private readonly Translator translator;
         private readonly Metrics metrics;
@@ -101,7 +101,7 @@ namespace Garvotor.Fenix.Dock.Presentation
         public event Action OnPresent = () => { };
         public event Action OnHide = () => { };
 
-        private readonly Func<UniRx.IObservable<List<GameSummary>>> retrieveGames;
+        private readonly Func<IObservable<List<GameSummary>>> retrieveGames;
 
         private readonly Func<bool> isShowTeamsEnabled;
         private readonly Func<bool> isShopEnabled;
@@ -114,7 +114,7 @@ namespace Garvotor.Fenix.Dock.Presentation
             DockWidget widget,
             DockWidgetNavigator navigator,
             GamesBadgeService gamesBadgeService,
-            UniRx.IObservable<Notification> notifications,
+            IObservable<Notification> notifications,
             ModalWidget generalPopUpWidget,
             Translator translator,
             FeatureChecker featureChecker,

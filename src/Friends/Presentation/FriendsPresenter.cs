@@ -15,7 +15,7 @@ using Garvotor.Fenix.Loader.Presentation;
 using Garvotor.Fenix.Loader.UnityDelivery;
 using Garvotor.Fenix.Authentication.Presentation;
 using Garvotor.Fenix.Shared.Core;
-using Garvotor.Fenix.Shared.Infrastructure.Metrics;
+using static Garvotor.Fenix.Shared.Infrastructure.Metrics;
 using Garvotor.Fenix.Shared.Presentation;
 using Garvotor.Fenix.Shared.UnityDelivery.Widgets.Scroll;
 using Garvotor.Utilities.Rx;
@@ -63,11 +63,11 @@ namespace Garvotor.Fenix.Friends.Presentation
         {
             // Every friends fetch and game creation shows the loader for the duration of the
             // request.
-            this.getFriends = () => Loader.ShowLoading(getFriends.Execute(), loader);
+            this.getFriends = () => Loader.Presentation.Loader.ShowLoading(getFriends.Execute(), loader);
             // The second argument (count of unfinished games) is accepted but not forwarded; the
             // location is always SocialTab.
             this.createGameAgainstOpponent =
-                (opponentId, request) => Loader.ShowLoading(createGameAgainstOpponent.Execute(opponentId,
+                (opponentId, request) => Loader.Presentation.Loader.ShowLoading(createGameAgainstOpponent.Execute(opponentId,
                     GameAgainstFriendLocation.SocialTab), loader);
             this.filterFriends = searchFriends.Execute;
             this.searchUsers = searchUsers.Execute;

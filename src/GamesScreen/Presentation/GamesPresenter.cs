@@ -18,7 +18,7 @@ using Garvotor.Fenix.Loader.Presentation;
 using Garvotor.Fenix.Loader.UnityDelivery;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Infrastructure;
-using Garvotor.Fenix.Shared.Infrastructure.Metrics;
+using static Garvotor.Fenix.Shared.Infrastructure.Metrics;
 using Garvotor.Fenix.Shared.Presentation;
 using Garvotor.Fenix.Shared.Presentation.CollapsableLayout;
 using Garvotor.Fenix.Shared.UnityDelivery.Ads;

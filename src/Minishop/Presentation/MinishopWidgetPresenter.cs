@@ -8,7 +8,6 @@ using UnityEngine;
 using Garvotor.Fenix.Loader.Presentation;
 using Garvotor.Fenix.Minishop.Core.Actions;
 using Garvotor.Fenix.Minishop.Core.Domain;
-using Garvotor.Fenix.Questions.Infrastructure.UnityDelivery;
 using Garvotor.Fenix.Shop.Presentation;
 using Garvotor.Fenix.Minishop.UnityDelivery;
 using Garvotor.Fenix.Shared.Infrastructure;

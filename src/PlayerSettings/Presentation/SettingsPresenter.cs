@@ -17,6 +17,7 @@ using Garvotor.Fenix.Loader.Presentation;
 using Garvotor.Fenix.Loader.UnityDelivery;
 using Garvotor.Fenix.PlayerSettings.UnityDelivery.Widgets;
 using Garvotor.Utilities.Rx;
+using Functional.Maybe;
 
 namespace Garvotor.Fenix.PlayerSettings.Presentation
 {
@@ -75,15 +76,15 @@ namespace Garvotor.Fenix.PlayerSettings.Presentation
         {
             // Each remote action is wrapped so the loader stays visible while the request is in
             // flight.
-            retrieveSettings = () => Loader.ShowLoading(retrieveSettingsAction.Execute(), loader);
-            saveSettings = () => Loader.ShowLoading(saveSettingsAction.Execute(), loader);
+            retrieveSettings = () => Loader.Presentation.Loader.ShowLoading(retrieveSettingsAction.Execute(), loader);
+            saveSettings = () => Loader.Presentation.Loader.ShowLoading(saveSettingsAction.Execute(), loader);
             toggleSetting = toggleSettingAction.Execute;
             // A missing profile throws InvalidSession here rather than passing an empty profile to
             // the view.
             userProfile = () => playerDetails.GetProfile().OrElse(() => new InvalidSession());
             hasPassword = () => playerDetails.HasPassword();
             email = () => playerDetails.GetEmail();
-            logout = () => Loader.ShowLoading(logoutAction.Execute(), loader);
+            logout = () => Loader.Presentation.Loader.ShowLoading(logoutAction.Execute(), loader);
 
             this.view = view;
             this.audioToggler = audioToggler;

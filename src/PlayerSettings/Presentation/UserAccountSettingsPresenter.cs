@@ -12,7 +12,7 @@ using Garvotor.Fenix.PlayerSettings.Core.Domain.Services;
 using Garvotor.Fenix.PlayerSettings.UnityDelivery.Views;
 using Garvotor.Fenix.PlayerSettings.UnityDelivery.Widgets;
 using Garvotor.Fenix.Shared.Core;
-using Garvotor.Fenix.Shared.Infrastructure.Metrics;
+using static Garvotor.Fenix.Shared.Infrastructure.Metrics;
 using Garvotor.Fenix.Shared.Presentation;
 using Garvotor.Utilities.Rx;
 using UniRx;
@@ -87,15 +87,15 @@ namespace Garvotor.Fenix.PlayerSettings.Presentation
             this.unlinkAccountPresenterFactory = unlinkAccountPresenterFactory;
             this.landingPresenter = landingPresenter;
 
-            retrieveAccountUserSettings = () => Loader.ShowLoading(retrieveAccountSettings.Execute(), loader);
+            retrieveAccountUserSettings = () => Loader.Presentation.Loader.ShowLoading(retrieveAccountSettings.Execute(), loader);
 
             // Logging in again by email with an empty password restores a non-social session after
             // unlinking.
             this.loginWithEmail =
-                () => Loader.ShowLoading(loginWithEmail.Execute(playerDetails.GetEmail(), string.Empty), loader);
+                () => Loader.Presentation.Loader.ShowLoading(loginWithEmail.Execute(playerDetails.GetEmail(), string.Empty), loader);
 
             this.saveUserAccountSettings = (userName, password, country) =>
-                Loader.ShowLoading(saveUserAccountSettings.Execute(userName, password, country), loader);
+                Loader.Presentation.Loader.ShowLoading(saveUserAccountSettings.Execute(userName, password, country), loader);
 
             availableCountries = retrieveCountries.Execute;
             this.playerDetails = playerDetails;
@@ -103,7 +103,7 @@ namespace Garvotor.Fenix.PlayerSettings.Presentation
             this.userNameValidator = userNameValidator;
             this.passwordValidator = passwordValidator;
             mustLogout = false;
-            logout = () => Loader.ShowLoading(logoutAction.Execute(), loader);
+            logout = () => Loader.Presentation.Loader.ShowLoading(logoutAction.Execute(), loader);
         }
 
         private UserAccountSettingsView GetView()

@@ -7,7 +7,7 @@ using Garvotor.Fenix.Loader.UnityDelivery;
 using Garvotor.Fenix.Progress.UnityDelivery.Modals;
 using Garvotor.Fenix.Progress.UnityDelivery.Widgets;
 using UniRx;
-using Utils;
+using Commons.Extensions;
 
 namespace Garvotor.Fenix.Progress.Presentation
 {

@@ -42,6 +42,7 @@ using Garvotor.Fenix.RewardRoulette.Core.Domain;
 using Garvotor.Fenix.GamesScreen.Presentation.Services;
 using Garvotor.Fenix.RewardRoulette.Core.Domain.Actions;
 using ExchangeGold = Garvotor.Fenix.Minishop.Core.Actions.ExchangeGold;
+using TryToUseAnotherChance = Garvotor.Fenix.ClassicMode.Core.Actions.TryToUseAnotherChance;
 using UniRx;
 
 namespace Garvotor.Fenix.Shared.Core
@@ -146,7 +147,7 @@ namespace Garvotor.Fenix.Shared.Core
             Clock clock, PendingGameRepository pendingGameRepository, SettingsRepository settingsRepository,
             RouletteGateway rouletteGateway, SettingsGateway settingsGateway, MissionsGateway missionsGateway,
             FriendsGateway friendsGateway, MinishopGateway minishopGateway, Metrics metrics,
-            UniRx.IObserver<Exception> errorPublisher, FeatureChecker featureChecker,
+            IObserver<Exception> errorPublisher, FeatureChecker featureChecker,
             TeamsAuthenticationService teamsAuthenticationService, ProgressPresenterService progressPresenterService,
             GamesBadgeService gamesBadgeService, ABTestingGateway abTestingGateway, ProgressGateway progressGateway,
             LivesRefillService livesRefillService, AppSettingsService appSettingsService,

@@ -8,7 +8,6 @@ using Garvotor.Fenix.Authentication.Core.Errors;
 using Garvotor.Fenix.ClassicMode.Core;
 using Garvotor.Fenix.Dock.Presentation;
 using Garvotor.Fenix.Inventory.Core.Actions;
-using Garvotor.Fenix.Inventory.Core.Actions.AddCurrency;
 using Garvotor.Fenix.Inventory.Core.Domain;
 using Garvotor.Fenix.Minishop.Core.Domain;
 using Garvotor.Fenix.Missions.Core;
@@ -590,7 +589,7 @@ namespace Garvotor.Fenix.Shared.Infrastructure
         {
             var eventProperties = new Properties()
             {
-                {"reward_type", rewardType == RewardType.GOLD ? "gold" : "void" },
+                {"reward_type", rewardType == RewardType.Gold ? "gold" : "void" },
                 {"reward_quantity", rewardQuantity },
                 {"screen_number", spinNumber },
                 {"validation_used", isVideoRoulette ? "video" : "free"},

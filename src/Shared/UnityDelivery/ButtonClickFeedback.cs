@@ -4,8 +4,6 @@ using UnityEngine.UI;
 using UniRx;
 using Functional.Maybe;
 using Garvotor.Utilities.Rx;
-using Garvotor.Fenix.UnityDelivery.NotificationCenter;
-using Garvotor.Fenix.Shared.UnityDelivery.Walkthrough;
 using Garvotor.Utilities;
 using UnityEngine.EventSystems;
 

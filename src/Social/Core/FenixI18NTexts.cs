@@ -1,4 +1,3 @@
-using Garvotor.Fenix.GameEngine.Localization;
 using Garvotor.I18n;
 using Garvotor.UnityTranslationClient;
 

@@ -1,7 +1,6 @@
 using System;
 using Garvotor.Fenix.AnotherChance.Core.Actions;
 using Garvotor.Fenix.AnotherChance.Presentation;
-using Garvotor.Fenix.Core.Domain;
 using Garvotor.Fenix.Inventory.Core.Actions;
 using Garvotor.Fenix.Inventory.Core.Domain;
 using Garvotor.Fenix.Inventory.Presentation;
@@ -13,12 +12,10 @@ using Garvotor.Fenix.PowerUps.Actions;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Core.Domain;
 using Garvotor.Fenix.Shared.Core.Service;
-using Garvotor.Fenix.Shared.Domain;
 using Garvotor.Fenix.Shared.Infrastructure;
 using Garvotor.Fenix.Shared.Presentation;
 using Garvotor.Fenix.Shared.Presentation.Widgets;
 using Garvotor.Fenix.Shared.UnityDelivery.Ads;
-using Garvotor.Fenix.Shared.UnityDelivery.Services;
 using Garvotor.Fenix.Shared.UnityDelivery.View;
 using Garvotor.Fenix.Shop.Presentation;
 using Garvotor.Fenix.StreaksMode.Core.Actions;
@@ -254,7 +251,7 @@ namespace Garvotor.Fenix.StreaksMode.Presentation
             IDisposable disposable = anotherChancePresenter.Present(Metrics.Placement.StreaksMode, tryToRechargeUsingMoney,
                 ShowShopPopup, true).Subscribe(result =>
             {
-                if (result == Result.Accepted)
+                if (result == Result.Used)
                 {
                     OnSecondChanceUsed();
                 }

@@ -8,14 +8,14 @@ namespace Garvotor.Fenix.AppSettings.Core.Infrastructure
 	{
 		private readonly AppSettingsGateway appSettingsGateway;
 
-		private AppSettings appSettings;
+		private Domain.AppSettings appSettings;
 
 		public InMemoryAppSettingsRepository(AppSettingsGateway appSettingsGateway)
 		{
 			this.appSettingsGateway = appSettingsGateway;
 		}
 
-		public AppSettings Get()
+		public Domain.AppSettings Get()
 		{
 			// Holds null until the observable from Initialize has emitted, so callers must wait
 			// for initialization before reading settings.

@@ -2,7 +2,6 @@ using System;
 using Garvotor.Fenix.Authentication.Core.Actions.Messages;
 using Garvotor.Fenix.Authentication.Core.Domain;
 using Garvotor.Fenix.Authentication.Core.Infrastructure;
-using Garvotor.Fenix.Authentication.Core.Infrastructure.Actions.Messages;
 using Garvotor.Fenix.Shared.Core;
 using UniRx;
 

@@ -1,7 +1,6 @@
 using System;
 using Garvotor.Fenix.Authentication.Core.Actions.Messages;
 using Garvotor.Fenix.Authentication.Core.Domain;
-using Garvotor.Fenix.Authentication.Core.Infrastructure.Actions.Messages;
 using Garvotor.Fenix.Friends.Core.Domain;
 using Garvotor.Fenix.Notifications.Core;
 using Garvotor.Fenix.Shared.Core;

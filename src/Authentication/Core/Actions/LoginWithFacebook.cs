@@ -6,7 +6,6 @@ using Garvotor.Fenix.Friends.Core.Domain;
 using Garvotor.Fenix.Notifications.Core;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Infrastructure;
-using Garvotor.Fenix.Shared.Infrastructure.Events;
 using System;
 using UniRx;
 

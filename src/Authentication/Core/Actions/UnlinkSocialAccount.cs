@@ -2,7 +2,6 @@ using Garvotor.Fenix.Authentication.Core.Domain;
 using Garvotor.Fenix.Friends.Core.Domain;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Infrastructure;
-using Garvotor.Fenix.Shared.Infrastructure.Events;
 using System;
 using UniRx;
 

@@ -1,4 +1,3 @@
-using Garvotor.Fenix.Authentication.Core.Actions.ForgotPassword;
 using Garvotor.Fenix.Authentication.Core.Actions.Messages;
 using Functional.Maybe;
 using UniRx;

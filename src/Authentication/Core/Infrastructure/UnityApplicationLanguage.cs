@@ -1,4 +1,3 @@
-using Garvotor.Fenix.Languages.Core;
 using UnityEngine;
 using System;
 using Garvotor.Collections;

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Garvotor.Fenix.Shared.Core.Domain;
 using Functional.Maybe;
 using UniRx;

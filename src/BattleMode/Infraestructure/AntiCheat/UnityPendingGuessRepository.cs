@@ -16,7 +16,7 @@ namespace Garvotor.Fenix.BattleMode.Infraestructure.AntiCheat
         /// Failures while saving are swallowed and still reported as success, so callers cannot
         /// tell a save failed.
         /// </summary>
-        public UniRx.IObservable<UniRx.Unit> Put(PendingGuess pendingGuess)
+        public IObservable<UniRx.Unit> Put(PendingGuess pendingGuess)
         {
             return Observable.Defer(() =>
             {
@@ -37,7 +37,7 @@ namespace Garvotor.Fenix.BattleMode.Infraestructure.AntiCheat
         /// Completes with no value when nothing is stored; unlike Put and Clean, a read or parse
         /// failure is passed on as an error.
         /// </summary>
-        public UniRx.IObservable<PendingGuess> Find()
+        public IObservable<PendingGuess> Find()
         {
             return Observable.Defer(() =>
             {
@@ -58,7 +58,7 @@ namespace Garvotor.Fenix.BattleMode.Infraestructure.AntiCheat
             });
         }
 
-        public UniRx.IObservable<UniRx.Unit> Clean()
+        public IObservable<UniRx.Unit> Clean()
         {
             // Deleting a missing key is harmless, so calling Clean twice is fine.
             return Observable.Defer(() =>

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Garvotor.Fenix.BattleMode.Core.Domain;
-using Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Garvotor.Fenix.PowerUps.Infraestructure.Request;
 using Garvotor.Fenix.Shared.Core.Domain;
 using Newtonsoft.Json;

@@ -5,7 +5,6 @@ using Garvotor.Fenix.BattleMode.Core.Domain;
 using Garvotor.Fenix.Inventory.Core.Domain;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
-using UnityEngine.Assertions.Must;
 
 namespace Garvotor.Fenix.BattleMode.Infraestructure.Response
 {

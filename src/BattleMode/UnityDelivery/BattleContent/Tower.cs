@@ -40,7 +40,7 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery.BattleContent
             characterAnimator.ResetTrigger(ForceAnimTriggerKey);
         }
 
-        public UniRx.IObservable<UniRx.Unit> ShowAnimated()
+        public IObservable<UniRx.Unit> ShowAnimated()
         {
             return animator.GetBool(AnimBoolKey)
                 ? UniRx.Observable.ReturnUnit()
@@ -54,7 +54,7 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery.BattleContent
                     .Delay(TimeSpan.FromSeconds(0.5f));
         }
 
-        public UniRx.IObservable<UniRx.Unit> HideAnimated()
+        public IObservable<UniRx.Unit> HideAnimated()
         {
             return animator.GetBool(AnimBoolKey)
                 ? UniRx.Observable.ReturnUnit()

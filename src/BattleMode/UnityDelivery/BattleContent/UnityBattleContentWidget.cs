@@ -57,7 +57,7 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery.BattleContent {
         /// Only the player and opponent teams have a running direction; any other team shows
         /// nothing and completes at once.
         /// </summary>
-        public UniRx.IObservable<UniRx.Unit> ShowRunningCharacter(Team originTeam, Category category) {
+        public IObservable<UniRx.Unit> ShowRunningCharacter(Team originTeam, Category category) {
             var runningCharacter = GetRunningCharacter(category);
             switch (originTeam) {
                 case Team.PlayerTeam:
@@ -81,12 +81,12 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery.BattleContent {
         /// The team picks the list: player towers, opponent towers, or tied characters for
         /// Team.None.
         /// </summary>
-        public UniRx.IObservable<UniRx.Unit> HideCategory(Team team, Category category) {
+        public IObservable<UniRx.Unit> HideCategory(Team team, Category category) {
             var component = GetAnimableCategoryByTeam(team, category);
             return component.HideAnimated();
         }
 
-        public UniRx.IObservable<UniRx.Unit> ShowCategory(Team team, Category category) {
+        public IObservable<UniRx.Unit> ShowCategory(Team team, Category category) {
             var component = GetAnimableCategoryByTeam(team, category);
             return component.ShowAnimated();
         }

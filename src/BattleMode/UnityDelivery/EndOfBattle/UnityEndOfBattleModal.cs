@@ -74,7 +74,7 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery.EndOfBattle {
         /// <summary>
         /// Setup must have run first, as the translator and sound player are used here.
         /// </summary>
-        public UniRx.IObservable<Unit> Show(BattleProgress battleProgress) {
+        public IObservable<Unit> Show(BattleProgress battleProgress) {
             ShowPlayAgain();
 
             SetTitleAndSub(battleProgress.TeamStatus);

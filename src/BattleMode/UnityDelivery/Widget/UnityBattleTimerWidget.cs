@@ -2,7 +2,6 @@ using System;
 using Garvotor.Fenix.BattleMode.Presentation.Widget;
 using Garvotor.Fenix.UnityDelivery.Widgets;
 using Garvotor.Translation;
-using Garvotor.Utilities.Fenix.Unity;
 using Garvotor.Utilities.Rx;
 using TMPro;
 using UnityEngine;

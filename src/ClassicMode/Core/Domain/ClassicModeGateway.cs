@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using Garvotor.Fenix.ClassicMode.Core.Actions.Messages;
-using Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Functional.Maybe;
 using UniRx;
 

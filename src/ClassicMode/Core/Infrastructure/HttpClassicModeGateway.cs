@@ -7,6 +7,7 @@ using Garvotor.Fenix.ClassicMode.Core.Domain;
 using Garvotor.Fenix.ClassicMode.Core.Infrastructure.Request;
 using Garvotor.Fenix.ClassicMode.Core.Infrastructure.Response;
 using Garvotor.Fenix.Inventory.Core;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Garvotor.Fenix.PowerUps.Infraestructure.Request;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Core.Domain;

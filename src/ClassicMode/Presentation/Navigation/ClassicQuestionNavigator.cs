@@ -1,4 +1,5 @@
 using Garvotor.Fenix.ClassicMode.Core.Actions.Messages;
+using Garvotor.Fenix.ClassicMode.Core.Domain;
 using Garvotor.Fenix.Home.Presentation;
 using Garvotor.Fenix.GamesScreen.Presentation;
 using Garvotor.Fenix.Shared.Presentation.Navigation;

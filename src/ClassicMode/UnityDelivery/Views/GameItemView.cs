@@ -172,7 +172,7 @@ namespace Garvotor.Fenix.ClassicMode.UnityDelivery.Views {
             // label.
             var opponentInitials = opponent.Assigned ? opponent.Profile.DisplayName :  Translate("TID_button_random_opponent");
             
-            if (EndReason.REGULAR == endReason) {
+            if (EndReason.NORMAL == endReason) {
                 timerText = gameWon ? Translate("TID_bingo_you_won") : Translate("TID_you_lost");
             }
             else if (EndReason.RESIGNED == endReason) {

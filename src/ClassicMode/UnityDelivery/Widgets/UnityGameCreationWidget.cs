@@ -2,7 +2,6 @@ using System;
 using Garvotor.Fenix.ClassicMode.Presentation;
 using Garvotor.Fenix.Shared.Core;
 using System.Collections.Generic;
-using Garvotor.Fenix.Authentication.UnityDelivery.Widgets;
 using TMPro;
 using UniRx;
 using UnityEngine;

@@ -29,7 +29,7 @@ namespace Garvotor.Fenix.Friends.Core.Actions
         /// the friend list first, and adds the opponent only if the user has fewer than 50 friends
         /// and the opponent is not one of them.
         /// </summary>
-        public virtual UniRx.IObservable<UniRx.Unit> Execute(GameState gameState)
+        public virtual IObservable<UniRx.Unit> Execute(GameState gameState)
         {
             if (!GameIsAtRoundTwo(gameState))
             {

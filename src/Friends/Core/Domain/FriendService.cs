@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Garvotor.Fenix.Authentication.Core;
+using Garvotor.Fenix.Shared.Core;
 using Functional.Maybe;
 using UniRx;
 

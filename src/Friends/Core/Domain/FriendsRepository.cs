@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Infrastructure;
 using Functional.Maybe;
 using UniRx;

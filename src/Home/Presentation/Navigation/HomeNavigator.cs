@@ -88,7 +88,7 @@ namespace Garvotor.Fenix.Home.Presentation.Navigation
 
         private void GoToQuestionInRate(Question question, string stepType, long gameId, bool isCorrectAnswer)
         {
-            navigator.Navigate<QuestionPresenter>(delegate(QuestionPresenter presenter)
+            navigator.Navigate<ClassicMode.Presentation.QuestionPresenter>(delegate(ClassicMode.Presentation.QuestionPresenter presenter)
             {
                 presenter.PresentQuestionRate(question, stepType, gameId, isCorrectAnswer);
             }).Subscribe();

@@ -7,7 +7,7 @@ using Garvotor.Fenix.Missions.UnityDelivery.Widget;
 using Garvotor.Fenix.Progress.Presentation;
 using Garvotor.Fenix.Progress.UnityDelivery.Widgets;
 using Garvotor.Fenix.Shared.UnityDelivery;
-using Garvotor.Fenix.Widgets;
+using Garvotor.Fenix.Home.Presentation;
 using Garvotor.Utilities.Rx;
 using UniRx;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using Garvotor.Fenix.Extensions;
 using Garvotor.Fenix.UnityDelivery.Widgets;
 using Garvotor.Utilities.Rx;
 using UniRx;

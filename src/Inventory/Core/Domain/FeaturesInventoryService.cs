@@ -3,7 +3,6 @@ using System.Linq;
 using Garvotor.Fenix.AppSettings.Core.Domain.Services;
 using Garvotor.Fenix.Inventory.Core.Actions;
 using Garvotor.Fenix.Inventory.Core.Actions.Messages;
-using Garvotor.Fenix.Inventory.Core.Domain.Exceptions;
 using Garvotor.Fenix.PowerUps;
 using Garvotor.Fenix.PowerUps.Infraestructure.Request;
 using Functional.Maybe;

@@ -91,7 +91,7 @@ namespace Garvotor.Fenix.Missions.UnityDelivery.Views
 
         public virtual void SetHeader(HeaderState header)
         {
-            if (header == HeaderState.InProgress)
+            if (header == HeaderState.Timer)
             {
                 timeLabel.gameObject.SetActive(true);
                 headerLabel.gameObject.SetActive(false);

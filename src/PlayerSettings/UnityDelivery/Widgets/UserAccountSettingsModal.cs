@@ -47,7 +47,7 @@ namespace Garvotor.Fenix.PlayerSettings.UnityDelivery.Widgets
 		{
 			// Only a duplicate user name gets a specific message. Every other error shows a
 			// generic one.
-			var description = resultError == Error.USERNAME_ALREADY_EXIST ? Translate("TID_username_already_registered") : Translate("TID_unknown_error");
+			var description = resultError == Error.EXISTING_USERNAME ? Translate("TID_username_already_registered") : Translate("TID_unknown_error");
 			// Error alerts only close the modal. No caller action runs after them.
 			modalWidget.ShowAlert(commonTranslatedWords.Error, description, commonTranslatedWords.Ok, modalWidget.Hide);
 		}

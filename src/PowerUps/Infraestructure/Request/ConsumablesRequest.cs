@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Linq;
-using Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Newtonsoft.Json;
 
 namespace Garvotor.Fenix.PowerUps.Infraestructure.Request

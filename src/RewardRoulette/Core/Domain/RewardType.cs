@@ -1,4 +1,3 @@
-using Garvotor.Fenix.RewardRoulette.UnityDelivery;
 using UniRx;
 
 namespace Garvotor.Fenix.RewardRoulette.Core.Domain

@@ -51,7 +51,6 @@ using Garvotor.Fenix.Tutorial.Domain;
 using Garvotor.Fenix.Shared.UnityDelivery;
 using Garvotor.Fenix.Shared.UnityDelivery.Ads;
 using Garvotor.UnityTranslationClient;
-using Garvotor.Unity.VipSubscriptions.Shop.UnityWrappers;
 using Garvotor.Utils.UniqueId;
 using UniRx;
 

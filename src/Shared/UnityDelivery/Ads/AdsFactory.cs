@@ -6,7 +6,7 @@ using System;
 using UniRx;
 using Garvotor.Fenix.Shared.Core.Factories;
 using Garvotor.Fenix.Shared.Infrastructure.Service;
-using Garvotor.Fenix.Shared.Infrastructure.Metrics;
+using static Garvotor.Fenix.Shared.Infrastructure.Metrics;
 using Garvotor.Fenix.Shared.Infrastructure;
 using Garvotor.Fenix.Shared.Core.Service;
 using Garvotor.Fenix.Shop.Infrastructure;

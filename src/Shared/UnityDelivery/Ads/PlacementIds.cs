@@ -5,7 +5,7 @@ namespace Garvotor.Fenix.Shared.UnityDelivery.Ads{
 	/// </summary>
 	public interface InterstitialService{
 		void Request();
-		UniRx.IObservable<UniRx.Unit> Show();
+		IObservable<UniRx.Unit> Show();
 	}
 	
 	/// <summary>

@@ -7,6 +7,7 @@ using UnityEngine.UI;
 namespace Garvotor.Fenix.Shared.UnityDelivery.Widgets
 {
     [Serializable]
+    [RequireComponent(typeof(Animator))]
     public class AnswerButton : MonoBehaviour
     {
         [SerializeField] private TextMeshProUGUI label;

@@ -1,7 +1,6 @@
 using Garvotor.Fenix.Authentication.Core;
 using Garvotor.Fenix.Shared.Infrastructure;
 using Functional.Maybe;
-using SocialModule.Core.Domain.Services;
 
 namespace Garvotor.Fenix.Social.Core.Domain
 {

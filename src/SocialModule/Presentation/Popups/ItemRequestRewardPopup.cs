@@ -6,6 +6,7 @@ using ItemRequests.Presentation.Model;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;
+using Object = UnityEngine.Object;
 
 namespace SocialModule.Presentation.Popups
 {

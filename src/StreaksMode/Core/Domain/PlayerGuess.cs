@@ -1,5 +1,4 @@
 using Garvotor.Fenix.ClassicMode.Core.Domain;
-using Garvotor.Fenix.ClassicMode.Core.Domain.Factory;
 using Garvotor.Fenix.Shared.Core;
 
 namespace Garvotor.Fenix.StreaksMode.Core.Domain

@@ -3,7 +3,7 @@ using System.Linq;
 using Garvotor.Fenix.ClassicMode.Core;
 using Garvotor.Fenix.ClassicMode.Core.Actions.Messages;
 using Garvotor.Fenix.ClassicMode.Core.Domain;
-using Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
+using static Garvotor.Fenix.Inventory.Core.ConsumablesRepository;
 using Garvotor.Fenix.Shared.Core;
 using Garvotor.Fenix.Shared.Core.Domain;
 using UniRx;

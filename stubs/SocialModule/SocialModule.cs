@@ -1,0 +1,68 @@
+// Stand-in for the social module library (teams, chat, ranking, item requests): only the members this game calls.
+using System;
+using ItemRequests;
+using SocialModule.Core.Domain.Events;
+using SocialModule.Core.Infraestructure.Connection;
+using UnityEngine;
+using UsersRanking;
+using Rx = System.Reactive.Linq.Observable;
+
+namespace SocialModule.Presentation
+{
+    /// <summary>Builder and static entry point of the module. No backend here: the streams never emit.</summary>
+    public class SocialModule
+    {
+        public static string UserId { get; private set; }
+        public static string Username { get; private set; }
+        public static RectTransform PopupContainer { get; private set; }
+        public static Func<IObservable<string>> ItemIdProvider { get; private set; }
+
+        public string AppCode { get; private set; }
+        public string Location { get; private set; }
+        public bool Initialized { get; private set; }
+
+        public static SocialModule WithAppCode(string appCode)
+        {
+            return new SocialModule { AppCode = appCode };
+        }
+
+        // Settings for the chat/teams backend, which is not rebuilt here: accepted and not used.
+        public SocialModule InternetNotifier(InternetNotifier notifier) => this;
+        public SocialModule ChatEndpoint(string endpoint) => this;
+        public SocialModule ClanEndpoint(string endpoint) => this;
+        public SocialModule LogState(Garvotor.Utils.Log.State state) => this;
+        public SocialModule ChatBottomOffset(float offset) => this;
+        public SocialModule ItemRequest(ItemRequestModule module) => this;
+        public SocialModule UserRanking(UserRankingModule module) => this;
+        public SocialModule HideRankingScore() => this;
+        public SocialModule HideRankingAvatar() => this;
+        public void Init() { Initialized = true; }
+        public void UserLocation(string location) { Location = location; }
+
+        public static void SetPopupContainer(RectTransform container) { PopupContainer = container; }
+        public static void Connect(string userId, string sessionCookie) { UserId = userId; }
+        public static void Disconnect() { UserId = null; }
+        public static void SetUsername(string username) { Username = username; }
+        public static void ItemToRequestIdProvider(Func<IObservable<string>> provider) { ItemIdProvider = provider; }
+
+        /// <summary>Puts the module's screen under the container; its tabs come with it.</summary>
+        public static SocialModuleLifeCycleScreen AddToParent(RectTransform parent)
+        {
+            var screen = new GameObject("SocialModuleScreen");
+            screen.transform.SetParent(parent, false);
+            screen.AddComponent<Tabs.SocialModuleTabsScreenController>();
+            return screen.AddComponent<SocialModuleLifeCycleScreen>();
+        }
+
+        // No rankings backend here: nothing is added to the containers.
+        public static void ShowPlayerRanking(Transform container, Action onShown) { }
+        public static void ShowClanRanking(Transform container, Action onShown) { }
+
+        public static IObservable<AnalyticsEvent> ObserveAnalyticsEvents() => Rx.Never<AnalyticsEvent>();
+        public static IObservable<bool> ObserveUserHasClanUpdates() => Rx.Never<bool>();
+        public static IObservable<int> ObserveUnreadConversationsCount() => Rx.Never<int>();
+        public static IObservable<int> ObserveUnreadItemRequestCount() => Rx.Never<int>();
+        public static IObservable<ContributionToClaimEvent> ObserveContributionsToClaimAsRequester() =>
+            Rx.Never<ContributionToClaimEvent>();
+    }
+}
