@@ -60,6 +60,7 @@ namespace Garvotor.HTTP
             {
                 var cancellation = new CancellationTokenSource();
                 var cancelled = false;
+                FrameLoop.BeginOutside();
                 Task.Run(async () =>
                 {
                     try
@@ -83,6 +84,10 @@ namespace Garvotor.HTTP
                     {
                         if (!cancelled)
                             FrameLoop.Post(() => observer.OnError(new NetworkError(method + " " + url + ": " + e.Message)));
+                    }
+                    finally
+                    {
+                        FrameLoop.EndOutside();
                     }
                 });
                 return Disposable.Create(() =>

@@ -3,6 +3,7 @@ using System;
 using System.Collections;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Threading;
 
 namespace UnityEngine
 {
@@ -15,9 +16,25 @@ namespace UnityEngine
         internal static readonly List<Coroutine> endOfFrame = new List<Coroutine>();
         internal static readonly List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
 
+        private static int outside;
+
         public static void Post(Action action)
         {
             posted.Enqueue(action);
+        }
+
+        // Work running off the loop (an HTTP request) that will post back; while some is in flight
+        // and nothing is posted, RunUntil waits instead of ticking, so no game time passes.
+        public static bool Waiting => Volatile.Read(ref outside) > 0 && posted.IsEmpty;
+
+        public static void BeginOutside()
+        {
+            Interlocked.Increment(ref outside);
+        }
+
+        public static void EndOutside()
+        {
+            Interlocked.Decrement(ref outside);
         }
 
         public static IDisposable OnFrame(Action action)
@@ -98,6 +115,12 @@ namespace UnityEngine
                 if (frame >= maxFrames)
                 {
                     throw new TimeoutException("FrameLoop.RunUntil: not done after " + maxFrames + " frames");
+                }
+                if (Waiting)
+                {
+                    Thread.Sleep(1);
+                    frame--;
+                    continue;
                 }
                 Tick();
             }
