@@ -19,7 +19,7 @@ public class Mission
 
 /// <summary>
 /// Missions (HttpMissionGateway): tasks done one after another within a day, counted from the
-/// answers, characters and streaks played; collecting gives the tasks' gold.
+/// answers, characters and streaks played; each task done waits to be collected for its crowns.
 /// </summary>
 public static class Missions
 {
@@ -36,8 +36,14 @@ public static class Missions
         Http.User(app, "POST", "/missions/v2/{mission:long}/dismiss", c => Act(c, "PENDING_DISMISS", _ => c.User.Mission = null));
         Http.User(app, "POST", "/missions/v2/{mission:long}/collect", c => Act(c, "PENDING_COLLECT", m =>
         {
-            c.User.Items["gold"] += m.Tasks.Sum(t => t.Reward);
-            c.User.Mission = null;
+            Economy.AddPoints(c.User, m.Tasks[m.Current].Reward);
+            if (m.Current < m.Tasks.Count - 1)
+            {
+                m.Current++;
+                m.Status = "IN_PROGRESS";
+            }
+            else
+                c.User.Mission = null;
         }));
     }
 
@@ -105,7 +111,7 @@ public static class Missions
     /// <summary>
     /// Counts a play toward the current task when it matches its type, category and opponent
     /// (RANDOM or FRIENDS), or a streak passing its questions quantity; a task reaching its goal
-    /// opens the next, the last one the collect.
+    /// waits to be collected, which opens the next.
     /// </summary>
     public static void Record(User user, string type, string category = null, string opponentType = null, int streakBefore = 0, int streak = 0)
     {
@@ -117,11 +123,7 @@ public static class Missions
             (task.OpponentType != null && task.OpponentType != opponentType) ||
             (task.QuestionsQuantity > 0 && (streakBefore >= task.QuestionsQuantity || streak < task.QuestionsQuantity)))
             return;
-        if (++task.Progress < task.Goal)
-            return;
-        if (m.Current < m.Tasks.Count - 1)
-            m.Current++;
-        else
+        if (++task.Progress >= task.Goal)
             m.Status = "PENDING_COLLECT";
     }
 }

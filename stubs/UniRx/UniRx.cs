@@ -170,7 +170,9 @@ namespace UniRx
 
         // Side effects
 
-        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => Rx.Do(source, onNext);
+        // As in UniRx, the value still goes on when the action disposes the subscription it runs in
+        // (a navigation hiding the screen that started it); System.Reactive's Do would drop it.
+        public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext) => new DoObservable<T>(source, onNext);
 
         public static IObservable<T> Do<T>(this IObservable<T> source, Action<T> onNext, Action<Exception> onError) =>
             Rx.Do(source, onNext, onError);
@@ -196,5 +198,48 @@ namespace UniRx
         // Subscribes again up to retryCount times after an error.
         public static IObservable<T> Retry<T>(this IObservable<T> source, int retryCount) =>
             Rx.Retry(source, retryCount + 1);
+    }
+    internal sealed class DoObservable<T> : IObservable<T>
+    {
+        private readonly IObservable<T> source;
+        private readonly Action<T> onNext;
+
+        public DoObservable(IObservable<T> source, Action<T> onNext)
+        {
+            this.source = source;
+            this.onNext = onNext;
+        }
+
+        public IDisposable Subscribe(IObserver<T> observer) => source.Subscribe(new DoObserver(observer, onNext));
+
+        private sealed class DoObserver : IObserver<T>
+        {
+            private readonly IObserver<T> observer;
+            private readonly Action<T> onNext;
+
+            public DoObserver(IObserver<T> observer, Action<T> onNext)
+            {
+                this.observer = observer;
+                this.onNext = onNext;
+            }
+
+            public void OnNext(T value)
+            {
+                try
+                {
+                    onNext(value);
+                }
+                catch (Exception e)
+                {
+                    observer.OnError(e);
+                    return;
+                }
+                observer.OnNext(value);
+            }
+
+            public void OnError(Exception error) => observer.OnError(error);
+
+            public void OnCompleted() => observer.OnCompleted();
+        }
     }
 }

@@ -27,6 +27,9 @@ namespace UnityEngine
         // and nothing is posted, RunUntil waits instead of ticking, so no game time passes.
         public static bool Waiting => Volatile.Read(ref outside) > 0 && posted.IsEmpty;
 
+        // Work is in flight or posted.
+        public static bool Busy => Volatile.Read(ref outside) > 0 || !posted.IsEmpty;
+
         public static void BeginOutside()
         {
             Interlocked.Increment(ref outside);

@@ -99,9 +99,16 @@ namespace UnityEngine
     }
 
     // Builds blank prefabs: a game object with the component, its serialized object fields filled with
-    // placeholder children (or blank art), recursively; arrays and lists get Resources.PlaceholderCount items.
+    // placeholder children (or blank art), recursively; arrays and lists get Resources.PlaceholderCount items,
+    // or one per value of the item's first enum field, item i with each enum field set to the enum's i-th
+    // value, as an editor sets one item per value. A field of an abstract component type gets the first
+    // concrete subclass from the type's own library, an array of them one of each. An object made for one
+    // of the game's own components also carries an Animator, as the game's views find one there.
     internal static class Placeholders
     {
+        private static readonly Dictionary<Type, List<Type>> concrete = new Dictionary<Type, List<Type>>();
+        private static readonly Dictionary<Assembly, Type[]> types = new Dictionary<Assembly, Type[]>();
+
         internal static Object Make(Type type, string name)
         {
             if (!typeof(Component).IsAssignableFrom(type) && type != typeof(GameObject))
@@ -134,20 +141,37 @@ namespace UnityEngine
         private static Component Fill(GameObject go, Type type, List<Type> path)
         {
             var component = type == typeof(Transform) || type == typeof(RectTransform) ? go.transform : go.GetComponent(type) ?? go.AddComponent(type);
+            if (type.Assembly != typeof(Object).Assembly && go.GetComponent<Animator>() == null)
+            {
+                go.AddComponent<Animator>();
+            }
             path.Add(type);
-            FillFields(component, go, path);
+            FillFields(component, go, path, "");
             path.RemoveAt(path.Count - 1);
             return component;
         }
 
-        private static void FillFields(object target, GameObject go, List<Type> path)
+        private static IEnumerable<FieldInfo> Serialized(Type type)
         {
-            foreach (var field in Copies.Fields(target.GetType()).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField))))
+            return Copies.Fields(type).Where(f => f.IsPublic || f.IsDefined(typeof(SerializeField)));
+        }
+
+        // Children made for a plain (non-Unity) object's fields are named prefix + field name.
+        private static void FillFields(object target, GameObject go, List<Type> path, string prefix)
+        {
+            foreach (var field in Serialized(target.GetType()))
             {
                 var value = field.GetValue(target);
-                if (value == null || value is IList list && list.Count == 0)
+                if (field.FieldType.IsValueType && Copies.IsPlainSerializable(field.FieldType) && !path.Contains(field.FieldType))
                 {
-                    var made = Value(field.FieldType, field.Name, go, path);
+                    path.Add(field.FieldType);
+                    FillFields(value, go, path, prefix + field.Name + ".");
+                    path.RemoveAt(path.Count - 1);
+                    field.SetValue(target, value);
+                }
+                else if (value == null || value is IList list && list.Count == 0)
+                {
+                    var made = Value(field.FieldType, prefix + field.Name, go, path);
                     if (made != null)
                     {
                         field.SetValue(target, made);
@@ -161,8 +185,9 @@ namespace UnityEngine
             var element = Copies.ElementType(type);
             if (element != null)
             {
-                var items = Enumerable.Range(0, Resources.PlaceholderCount).Select(i => Value(element, name + i, go, path)).ToList();
-                if (items.Any(item => item == null))
+                var kinds = element.IsAbstract ? Concrete(element) : Enumerable.Repeat(element, Count(element)).ToList();
+                var items = kinds.Select((kind, i) => Numbered(Value(kind, name + i, go, path), i)).ToList();
+                if (items.Count == 0 || items.Any(item => item == null))
                 {
                     return null;
                 }
@@ -175,7 +200,8 @@ namespace UnityEngine
             }
             if (type == typeof(GameObject) || typeof(Component).IsAssignableFrom(type))
             {
-                if (type.IsAbstract || path.Contains(type) || path.Count > 12)
+                type = type.IsAbstract ? Concrete(type).FirstOrDefault() : type;
+                if (type == null || path.Contains(type) || path.Count > 12)
                 {
                     return null;
                 }
@@ -191,11 +217,45 @@ namespace UnityEngine
             {
                 var plain = Activator.CreateInstance(type, true);
                 path.Add(type);
-                FillFields(plain, go, path);
+                FillFields(plain, go, path, name + ".");
                 path.RemoveAt(path.Count - 1);
                 return plain;
             }
             return null;
+        }
+
+        // Items with an enum field come one per value of the first one.
+        private static int Count(Type kind)
+        {
+            var field = Serialized(kind).FirstOrDefault(f => f.FieldType.IsEnum);
+            return field == null ? Resources.PlaceholderCount : Enum.GetValues(field.FieldType).Length;
+        }
+
+        private static object Numbered(object item, int index)
+        {
+            if (item != null)
+            {
+                foreach (var field in Serialized(item.GetType()).Where(f => f.FieldType.IsEnum))
+                {
+                    var values = Enum.GetValues(field.FieldType);
+                    field.SetValue(item, values.GetValue(index % values.Length));
+                }
+            }
+            return item;
+        }
+
+        private static List<Type> Concrete(Type type)
+        {
+            if (!concrete.TryGetValue(type, out var list))
+            {
+                if (!types.TryGetValue(type.Assembly, out var all))
+                {
+                    types[type.Assembly] = all = type.Assembly.GetTypes().Where(t => !t.IsAbstract && !t.IsGenericTypeDefinition).OrderBy(t => t.FullName).ToArray();
+                }
+                list = all.Where(type.IsAssignableFrom).ToList();
+                concrete[type] = list;
+            }
+            return list;
         }
     }
 
@@ -268,7 +328,7 @@ namespace UnityEngine
                 copy = map.TryGetValue(target, out var mapped) ? mapped : target;
                 return true;
             }
-            if (value == null || type.IsValueType || type == typeof(string))
+            if (value == null || type.IsValueType && !IsPlainSerializable(type) || type == typeof(string))
             {
                 return value == null ? Copyable(type) : true;
             }
@@ -283,7 +343,7 @@ namespace UnityEngine
             }
             if (IsPlainSerializable(type))
             {
-                copy = Activator.CreateInstance(type, true);
+                copy = value.GetType().IsValueType ? Activator.CreateInstance(value.GetType()) : Activator.CreateInstance(type, true);
                 CopyFields(value, copy, map);
                 return true;
             }
@@ -306,11 +366,12 @@ namespace UnityEngine
             return type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
         }
 
+        // Classes and structs of the game's own serialized data.
         internal static bool IsPlainSerializable(Type type)
         {
-            return type.IsClass && type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) &&
+            return (type.IsClass || type.IsValueType && !type.IsPrimitive && !type.IsEnum) && type.IsDefined(typeof(SerializableAttribute), false) && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) &&
                    !typeof(Delegate).IsAssignableFrom(type) && type.Assembly != typeof(object).Assembly &&
-                   type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null;
+                   (type.IsValueType || type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
         }
 
         // Serialized fields: public or [SerializeField], plus the stand-ins' own state; never [NonSerialized] or readonly.

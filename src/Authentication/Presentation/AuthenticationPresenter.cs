@@ -19,7 +19,7 @@ namespace Garvotor.Fenix.Authentication.Presentation
     /// </summary>
     public class AuthenticationPresenter : Hideable
     {
-        private const string EmailAddressPattern = @"[a-zA-Z0-9\+\.\_\%\-\+]{1,256}\@[a-zA-Z0-9][a-zA-Z0-9\-]{0,64}(\.[a-zA-Z0-9][a-zA-Z0-9\-]{1,25})+";
+        private const string EmailAddressPattern = @"[a-zA-Z0-9\+\._\%\-\+]{1,256}\@[a-zA-Z0-9][a-zA-Z0-9\-]{0,64}(\.[a-zA-Z0-9][a-zA-Z0-9\-]{1,25})+";
         private readonly LazyInit<AuthenticationView> view;
         private readonly RegistrationModal registrationModal;
         private readonly Disposer subscriptions = Disposer.Create();

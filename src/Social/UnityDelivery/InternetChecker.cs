@@ -39,10 +39,8 @@ namespace Garvotor.Fenix.Social.UnityDelivery {
     }
 
     private void ConfigureRemoteEndpoint() {
-      // The endpoint is resolved once, and the first address is used; an empty list would throw
-      // here.
-      IPHostEntry ipHostInfo = System.Net.Dns.GetHostEntry(GoogleDnsAddress);
-      IPAddress ipAddress = ipHostInfo.AddressList[0];
+      // The address is parsed, not looked up: a lookup fails when offline, which is what this checks.
+      IPAddress ipAddress = IPAddress.Parse(GoogleDnsAddress);
       remoteEP = new IPEndPoint(ipAddress, GoogleDnsPort);
     }
 

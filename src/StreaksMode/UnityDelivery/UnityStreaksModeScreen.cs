@@ -94,7 +94,7 @@ namespace Garvotor.Fenix.StreaksMode.UnityDelivery
         {
             // The children are reversed so that index 0 is the first stage; this depends on the
             // order in the hierarchy.
-            return stagesContainer.GetComponentsInChildren<UnityStageWidget>().Reverse().Select(a => (StageWidget) a).ToList();
+            return stagesContainer.GetComponentsInChildren<UnityStageWidget>(true).Reverse().Select(a => (StageWidget) a).ToList();
         }
 
         public virtual void UpdateTime(string time)

@@ -37,9 +37,9 @@ namespace Garvotor.Fenix.Minishop.Core.Actions
             if (goldBalance < purchasedItem.Price)
                 return Observable.ReturnUnit();
 
-            var observable = minishopGateway.TradeCurrency(purchasedItem.Currency);
-            // Two subscriptions to the same observable: if it is cold, the request is sent twice.
-            observable.Subscribe(inventory =>
+            // The balances are copied in the caller's subscription: the request is cold, and a
+            // second subscription would trade again.
+            var observable = minishopGateway.TradeCurrency(purchasedItem.Currency).Do(inventory =>
             {
                 // Every balance is overwritten from the server's answer, not just gold and the
                 // bought item.
