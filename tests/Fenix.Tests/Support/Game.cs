@@ -1,0 +1,77 @@
+using System.Collections.Generic;
+using System.Linq;
+using Example;
+using NUnit.Framework;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+
+namespace Garvotor.Fenix.Tests
+{
+    /// <summary>
+    /// The whole game started as the README's start does (the example's scenes against the server
+    /// stand-in), played through the text screen's commands.
+    /// </summary>
+    public class Game
+    {
+        private readonly List<GameObject> before;
+
+        private Game()
+        {
+            before = SceneManager.GetActiveScene().GetRootGameObjects().ToList();
+        }
+
+        /// <summary>
+        /// A fresh install unless keepPlayerPrefs: then the stored session is found again.
+        /// </summary>
+        public static Game Start(bool keepPlayerPrefs = false)
+        {
+            if (!keepPlayerPrefs)
+                PlayerPrefs.DeleteAll();
+            var game = new Game();
+            Scenes.SetPlayerSettings(TestServer.Url, null);
+            Scenes.Open();
+            TextScreen.Settle();
+            return game;
+        }
+
+        public string Screen => TextScreen.Render();
+
+        /// <summary>
+        /// Runs a text-screen command (tap PATH, type PATH TEXT, wait SECONDS) and lets the game settle.
+        /// </summary>
+        public string Do(string command)
+        {
+            var refused = TextScreen.Do(command);
+            Assert.IsNull(refused, command);
+            TextScreen.Settle();
+            return Screen;
+        }
+
+        /// <summary>
+        /// E-mail sign-up from the landing screen, as a player does it; ends on home.
+        /// </summary>
+        public string SignUp(string email, string password = "secret1")
+        {
+            Do("tap emailLogInButton");
+            Do("type email " + email);
+            Do("type password " + password);
+            Do("tap okButton");
+            return Do("tap ModalWidget(Clone)/okButton");
+        }
+
+        public static string NewEmail()
+        {
+            return "p" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
+        }
+
+        /// <summary>
+        /// Closes the scenes, as quitting does.
+        /// </summary>
+        public void Quit()
+        {
+            foreach (var root in SceneManager.GetActiveScene().GetRootGameObjects().Except(before))
+                UnityEngine.Object.Destroy(root);
+            FrameLoop.Tick();
+        }
+    }
+}
