@@ -1,11 +1,13 @@
 using System.IO;
+using Garvotor.Fenix.Shared.Core.Factories;
 using NUnit.Framework;
 using UnityEngine;
 
 namespace Garvotor.Fenix.Tests
 {
     /// <summary>
-    /// Runs once before every test of the assembly: PlayerPrefs go to a fresh folder of their own.
+    /// Runs once before every test of the assembly: PlayerPrefs go to a fresh folder of their own, and
+    /// the remote toggles are the shipped ones, refreshed as the Loader does before anything is built.
     /// </summary>
     [SetUpFixture]
     public class TestSetup
@@ -17,6 +19,11 @@ namespace Garvotor.Fenix.Tests
             Directory.CreateDirectory(folder);
             Environment.SetEnvironmentVariable("FENIX_PLAYERPREFS_DIR", folder);
             PlayerPrefs.DeleteAll();
+            var remoteConfig = Path.Combine(AppContext.BaseDirectory, "Resources", "remote-config.json");
+            Environment.SetEnvironmentVariable("FENIX_REMOTE_CONFIG", remoteConfig);
+            var refreshed = false;
+            FirebaseFeatureFactory.FeatureToggleService().Refresh().Subscribe(_ => refreshed = true);
+            FrameLoop.RunUntil(() => refreshed);
         }
     }
 }
