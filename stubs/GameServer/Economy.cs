@@ -52,12 +52,49 @@ public static class Economy
         Http.User(app, "GET", "/progress", c => Http.Json(Progress(c.User)));
         Http.User(app, "POST", "/progress", AdvanceStage);
         Http.User(app, "GET", "/v2/products", _ => Http.Json(new { products = Products }));
-        // No store can be asked here whether a receipt was paid, so none is: nothing bought is given.
-        Http.User(app, "POST", "/purchases", c => ProductIds.Contains(c.Body.Str("product_id"))
-            ? Http.Json(new { result = "invalid_receipt" })
-            : Http.Error(400, "UNKNOWN_PRODUCT"));
-        Http.User(app, "POST", "/subscriptions/{subscription}", _ => Http.Json(new { is_valid = false }));
+        Http.User(app, "POST", "/purchases", Purchase);
+        Http.User(app, "POST", "/subscriptions/{subscription}", c =>
+            Http.Json(new { is_valid = Paid(c.Body.Str("receipt"), (string) c.Context.Request.RouteValues["subscription"]) != null }));
         Http.User(app, "DELETE", "/subscriptions/{subscription}", _ => Results.Ok());
+    }
+
+    // The key the billing stand-in (stubs/UnityEngine.Purchasing) signs paid receipts with.
+    private const string StoreKey = "fenix-store-stand-in";
+    // Receipts the billing stand-in signed for a paid purchase, by transaction, with their buyer.
+    private static readonly Dictionary<string, long> UsedReceipts = new();
+
+    /// <summary>The receipt's transaction if the billing stand-in signed it for this product, else null.</summary>
+    private static string Paid(string receipt, string productId)
+    {
+        try
+        {
+            var json = System.Text.Json.Nodes.JsonNode.Parse(receipt ?? "");
+            var transaction = (string) json?["TransactionID"];
+            using var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(StoreKey));
+            var signature = Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(productId + ":" + transaction)));
+            return transaction != null && signature == (string) json?["Payload"] ? transaction : null;
+        }
+        catch (System.Text.Json.JsonException)
+        {
+            return null;
+        }
+    }
+
+    /// <summary>A consumable's items are given once per paid receipt.</summary>
+    private static IResult Purchase(Call c)
+    {
+        var id = c.Body.Str("product_id");
+        if (!ProductIds.Contains(id))
+            return Http.Error(400, "UNKNOWN_PRODUCT");
+        var transaction = Paid(c.Body.Str("receipt"), id);
+        if (transaction == null)
+            return Http.Json(new { result = "invalid_receipt" });
+        if (UsedReceipts.TryGetValue(transaction, out var buyer))
+            return Http.Json(new { result = buyer == c.User.Id ? "already_applied" : "receipt_used_by_other" });
+        UsedReceipts[transaction] = c.User.Id;
+        var product = System.Text.Json.JsonSerializer.SerializeToNode(Products[Array.IndexOf(ProductIds, id)]);
+        Grant(c.User, product["items"].AsObject().Select(i => (i.Key, (int) i.Value)).ToList());
+        return Http.Json(new { result = "confirmed" });
     }
 
     private static object AppSettings()

@@ -1,5 +1,6 @@
 // Stand-in for the social module library (teams, chat, ranking, item requests): only the members this game calls.
 using System;
+using System.Reactive.Subjects;
 using ItemRequests;
 using SocialModule.Core.Domain.Events;
 using SocialModule.Core.Infraestructure.Connection;
@@ -9,7 +10,7 @@ using Rx = System.Reactive.Linq.Observable;
 
 namespace SocialModule.Presentation
 {
-    /// <summary>Builder and static entry point of the module. No backend here: the streams never emit.</summary>
+    /// <summary>Builder and static entry point of the module. No backend here: its streams emit what is raised below.</summary>
     public class SocialModule
     {
         public static string UserId { get; private set; }
@@ -58,11 +59,16 @@ namespace SocialModule.Presentation
         public static void ShowPlayerRanking(Transform container, Action onShown) { }
         public static void ShowClanRanking(Transform container, Action onShown) { }
 
+        // The chat/teams backend is not rebuilt: what it would report is raised through these.
+        public static readonly Subject<bool> UserHasClan = new Subject<bool>();
+        public static readonly Subject<int> UnreadConversations = new Subject<int>();
+        public static readonly Subject<int> UnreadItemRequests = new Subject<int>();
+        public static readonly Subject<ContributionToClaimEvent> ContributionsToClaim = new Subject<ContributionToClaimEvent>();
+
         public static IObservable<AnalyticsEvent> ObserveAnalyticsEvents() => Rx.Never<AnalyticsEvent>();
-        public static IObservable<bool> ObserveUserHasClanUpdates() => Rx.Never<bool>();
-        public static IObservable<int> ObserveUnreadConversationsCount() => Rx.Never<int>();
-        public static IObservable<int> ObserveUnreadItemRequestCount() => Rx.Never<int>();
-        public static IObservable<ContributionToClaimEvent> ObserveContributionsToClaimAsRequester() =>
-            Rx.Never<ContributionToClaimEvent>();
+        public static IObservable<bool> ObserveUserHasClanUpdates() => UserHasClan;
+        public static IObservable<int> ObserveUnreadConversationsCount() => UnreadConversations;
+        public static IObservable<int> ObserveUnreadItemRequestCount() => UnreadItemRequests;
+        public static IObservable<ContributionToClaimEvent> ObserveContributionsToClaimAsRequester() => ContributionsToClaim;
     }
 }

@@ -99,6 +99,16 @@ namespace UnityEngine.Purchasing
             FrameLoop.Post(() => listener.OnInitialized(controller, new Extensions()));
         }
 
+        // A paid receipt's Payload is signed with the key the server stand-in checks it with, as a
+        // store signs its receipts; nothing else makes a receipt the server confirms.
+        private const string ReceiptKey = "fenix-store-stand-in";
+
+        private static string Sign(string text)
+        {
+            using var hmac = new System.Security.Cryptography.HMACSHA256(System.Text.Encoding.UTF8.GetBytes(ReceiptKey));
+            return Convert.ToBase64String(hmac.ComputeHash(System.Text.Encoding.UTF8.GetBytes(text)));
+        }
+
         private class Extensions : IExtensionProvider
         {
         }
@@ -130,7 +140,8 @@ namespace UnityEngine.Purchasing
                         paidPurchases--;
                         var transaction = Guid.NewGuid().ToString("N");
                         product.transactionID = transaction;
-                        product.receipt = "{\"Store\":\"stand-in\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\"\"}";
+                        product.receipt = "{\"Store\":\"stand-in\",\"TransactionID\":\"" + transaction + "\",\"Payload\":\""
+                            + Sign(productId + ":" + transaction) + "\"}";
                         listener.ProcessPurchase(new PurchaseEventArgs(product));
                     }
                     else

@@ -47,6 +47,7 @@ namespace UnityEngine
         public void ResetTrigger(string name) => parameters.Remove(name);
         public void SetBool(string name, bool value) => Set(name, value, false);
         public bool GetBool(string name) => parameters.TryGetValue(name, out var value) && value is bool b && b;
+        internal IEnumerable<string> TrueBools => parameters.Where(p => p.Value is bool b && b).Select(p => p.Key);
         public void SetInteger(string name, int value) => Set(name, value, false);
 
         public T GetBehaviour<T>() where T : StateMachineBehaviour
@@ -65,7 +66,12 @@ namespace UnityEngine
             if (always || !parameters.TryGetValue(name, out var old) || !old.Equals(value))
             {
                 parameters[name] = value;
-                Begin(false);
+                // As in Unity, what is set while the animator is not playing (inactive or disabled)
+                // plays nothing: enabled again, it starts from its default state.
+                if (isActiveAndEnabled)
+                {
+                    Begin(false);
+                }
             }
         }
 
@@ -80,7 +86,7 @@ namespace UnityEngine
 
         private void Begin(bool defaultState)
         {
-            // A trigger set while disabled still plays once enabled.
+            // A trigger set just before the animator was disabled still plays once enabled.
             looping = defaultState && (!pending || looping);
             pending = true;
             frames = frames ?? FrameLoop.OnFrame(Step);
@@ -111,7 +117,8 @@ namespace UnityEngine
             var state = new AnimatorStateInfo {normalizedTime = playing.Value.normalizedTime + Time.deltaTime * speed / StateLength};
             playing = state;
             behaviours.ToList().ForEach(b => b.OnStateUpdate(this, state, 0));
-            if (state.normalizedTime >= 1 && !looping)
+            // A trigger set while the state ran out (by a behaviour) plays next, as a transition.
+            if (state.normalizedTime >= 1 && !looping && !pending)
             {
                 playing = null;
                 frames.Dispose();

@@ -33,9 +33,14 @@ namespace UnityEngine
             return asset;
         }
 
+        // One blank per file the data folder holds at path (the editor's assets, by name), or PlaceholderCount.
         public static T[] LoadAll<T>(string path) where T : Object
         {
-            return Enumerable.Range(0, PlaceholderCount).Select(i => Load<T>(path + "/" + i)).ToArray();
+            var dir = Path.Combine(Environment.GetEnvironmentVariable("FENIX_RESOURCES_DIR") ?? "Resources", path);
+            var names = Directory.Exists(dir)
+                ? Directory.GetFiles(dir).Select(Path.GetFileNameWithoutExtension).ToList()
+                : Enumerable.Range(0, PlaceholderCount).Select(i => i.ToString()).ToList();
+            return names.Select(name => Load<T>(path + "/" + name)).ToArray();
         }
 
         public static ResourceRequest LoadAsync<T>(string path) where T : Object
@@ -103,7 +108,8 @@ namespace UnityEngine
     // or one per value of the item's first enum field, item i with each enum field set to the enum's i-th
     // value, as an editor sets one item per value. A field of an abstract component type gets the first
     // concrete subclass from the type's own library, an array of them one of each. An object made for one
-    // of the game's own components also carries an Animator, as the game's views find one there.
+    // of the game's own components also carries an Animator and a Graphic (an Image), as the game's views
+    // find them there.
     internal static class Placeholders
     {
         private static readonly Dictionary<Type, List<Type>> concrete = new Dictionary<Type, List<Type>>();
@@ -144,6 +150,10 @@ namespace UnityEngine
             if (type.Assembly != typeof(Object).Assembly && go.GetComponent<Animator>() == null)
             {
                 go.AddComponent<Animator>();
+            }
+            if (type.Assembly != typeof(Object).Assembly && go.GetComponent<UI.Graphic>() == null)
+            {
+                go.AddComponent<UI.Image>();
             }
             path.Add(type);
             FillFields(component, go, path, "");
@@ -207,6 +217,11 @@ namespace UnityEngine
                 }
                 var child = new GameObject(name, true);
                 child.transform.SetParent(go.transform, false);
+                if (type == typeof(GameObject) && name.EndsWith("Prefab"))
+                {
+                    // A prefab field's blank keeps an animated first child, as the game's effects spawn one.
+                    new GameObject("animated", true).AddComponent<Animator>().transform.SetParent(child.transform, false);
+                }
                 return type == typeof(GameObject) ? (object) child : Fill(child, type, path);
             }
             if (typeof(Object).IsAssignableFrom(type))

@@ -10,7 +10,7 @@ using UnityEngine.UI;
 
 namespace UnityEngine
 {
-    // Commands: tap PATH, type PATH TEXT, wait SECONDS, screen, quit. A PATH is an object's path in the
+    // Commands: tap PATH, type PATH TEXT (an input's text or a dropdown's option), wait SECONDS, screen, quit. A PATH is an object's path in the
     // hierarchy as printed, or any unique end of it. After each command frames run until no request is in
     // flight and the screen has stayed the same for StillFrames frames (at most MaxFrames), then the
     // screen is printed: one line per active object that shows something.
@@ -102,6 +102,18 @@ namespace UnityEngine
             if (found == null)
             {
                 return error;
+            }
+            // A dropdown takes the text of one of its options.
+            var dropdown = found.GetComponent<Dropdown>();
+            if (dropdown != null && dropdown.isActiveAndEnabled && dropdown.IsInteractable())
+            {
+                var index = dropdown.options.FindIndex(option => option.text == text);
+                if (index < 0)
+                {
+                    return "no option " + text + " at " + path;
+                }
+                FrameLoop.Run(() => dropdown.value = index);
+                return null;
             }
             var tmp = found.GetComponent<TMP_InputField>();
             var field = found.GetComponent<InputField>();
@@ -212,12 +224,17 @@ namespace UnityEngine
                     case Toggle toggle:
                         shown += toggle.isOn ? " [toggle on]" : " [toggle off]";
                         break;
+                    case Dropdown dropdown:
+                        shown += " [dropdown] " + string.Join(" | ", dropdown.options.Select((o, i) => i == dropdown.value ? "*" + o.text : o.text));
+                        break;
                     case IPointerClickHandler _:
                         shown += " [button]";
                         break;
                 }
             }
-            return shown;
+            // A state kept in an animator (an animated toggle's slider) shows last, as its true bools.
+            var animator = go.GetComponent<Animator>();
+            return animator != null && animator.enabled ? shown + string.Concat(animator.TrueBools.Select(name => " [" + name + "]")) : shown;
         }
 
         // Active objects by path; siblings of the same name are told apart as name#2, name#3...

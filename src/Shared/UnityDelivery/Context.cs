@@ -34,6 +34,7 @@ using Garvotor.Fenix.Dock.Presentation;
 using Garvotor.Fenix.Dock.UnityDelivery;
 using Garvotor.Fenix.DevelopmentTools;
 using Garvotor.Fenix.Friends.Core.Domain;
+using Garvotor.Fenix.Friends.Presentation;
 using Garvotor.Fenix.Friends.UnityDelivery;
 using Garvotor.Fenix.GamesScreen.Presentation;
 using Garvotor.Fenix.GamesScreen.Presentation.Navigation;
@@ -592,6 +593,11 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
             CreatePresenter(new TutorialPresenter(tutorialView, actionProvider.ClassicGuess(), boardPresenter,
                 bannerService, tutorialService, tutorialEventPublisher, metrics));
             var recyclerScrollPresenterFactory = new RecyclerScrollPresenterFactory();
+            CreatePresenter(new FriendsPresenter(actionProvider.GetFriends(), actionProvider.CreateGameAgainstOpponent(),
+                actionProvider.FilterFriends(), actionProvider.SearchUsers(), actionProvider.RetrieveGames(),
+                actionProvider.HasEnoughCurrency(), Instantiate(LoadResource<UnityFriendsView>()), boardPresenter,
+                outOfLivesPresenter, dockWidgetPresenter, loaderSpinner, linkAccountPresenterFactory,
+                recyclerScrollPresenterFactory));
             var progressWidget = new CollectionWidget(collectionImagesProvider, progressCharacterModal);
             CreatePresenter(new CollectionsPresenter(collectionsView, progressWidget, missionsNavigator,
                 recyclerScrollPresenterFactory, actionProvider.RetrieveStages(), metrics, loaderSpinner));

@@ -99,7 +99,7 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
             // data is dropped.
             pushNotifications.Register()
                 .Where(_ => playerDetails.GetId().HasValue)
-                .Subscribe(registrationData => { authenticationGateway.RegisterDevice(registrationData); });
+                .Subscribe(registrationData => { authenticationGateway.RegisterDevice(registrationData).Subscribe(); });
         }
 
         private IObservable<bool> RefreshFeatureTogglesConfiguration()

@@ -52,6 +52,7 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
             {typeof(SocialModulePopupContainer), "SocialModulePopupContainer"},
             {typeof(UnityTutorialView), "TutorialScreen"},
             {typeof(UnityFriendInvitationReceiver), "FriendInvitationReceiver"},
+            {typeof(UnityFriendsView), "FriendsScreen"},
             {typeof(UnityQuestionView), "QuestionScreen"},
             {typeof(LandingView), "LandingScreen"},
             {typeof(AuthenticationView), "AuthenticationScreen"},

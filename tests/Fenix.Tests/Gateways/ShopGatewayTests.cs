@@ -1,9 +1,8 @@
 using System.Linq;
 using Garvotor.Fenix.Inventory.Core.Domain;
 using Garvotor.Fenix.Shared.Core.Factories;
+using Garvotor.Fenix.Shop.Domain;
 using NUnit.Framework;
-using UnityEngine;
-using UnityEngine.Purchasing;
 
 namespace Garvotor.Fenix.Tests.Gateways
 {
@@ -20,24 +19,18 @@ namespace Garvotor.Fenix.Tests.Gateways
             Assert.IsNotEmpty(products.Where(product => product.IsSubscription));
         }
 
-        [Test]
-        public void APurchaseTheServerFindsUnpaidIsRefused()
+        [TestCase("")]
+        [TestCase("{\"Store\":\"stand-in\",\"TransactionID\":\"t1\",\"Payload\":\"forged\"}")]
+        public void AReceiptTheBillingStandInDidNotSignIsRefused(string receipt)
         {
             Client.SignUp();
             Client.Wait(Client.Actions.SynchronizeInventory().Execute());
             var gold = Client.Actions.GetCurrency().Execute(Currency.Gold);
-            var shop = InfrastructureFactory.ShopService();
-            var product = Client.Wait(shop.GetConfiguredProductsAfterInitialization()).First(p => p.IsConsumable);
-            string error = null;
-            var processed = false;
-            shop.SetPurchaseErrorCallback((_, reason) => error = reason);
-            shop.SetPurchaseProcessedCallback(_ => processed = true);
+            var product = Client.Wait(InfrastructureFactory.ShopService().GetConfiguredProductsAfterInitialization()).First(p => p.IsConsumable);
 
-            UnityPurchasing.PayNextPurchase();
-            shop.InitiatePurchase(product.Id);
-            FrameLoop.RunUntil(() => error != null || processed);
+            var purchase = Client.Wait(InfrastructureFactory.ShopGateway().ConfirmPurchase(product.Id, receipt));
 
-            Assert.AreEqual("InvalidReceipt", error);
+            Assert.AreEqual(Result.InvalidReceipt, purchase.Result);
             Client.Wait(Client.Actions.SynchronizeInventory().Execute());
             Assert.AreEqual(gold, Client.Actions.GetCurrency().Execute(Currency.Gold));
         }

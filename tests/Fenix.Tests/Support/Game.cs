@@ -59,6 +59,16 @@ namespace Garvotor.Fenix.Tests
             return Do("tap ModalWidget(Clone)/okButton");
         }
 
+        /// <summary>
+        /// E-mail sign-in of an existing account from the landing screen (no tutorial); ends on home.
+        /// </summary>
+        public string LogIn(string email)
+        {
+            Do("tap emailLogInButton");
+            Do("type email " + email);
+            return Do("tap okButton");
+        }
+
         public static string NewEmail()
         {
             return "p" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";

@@ -23,7 +23,8 @@ namespace Garvotor.Fenix.Tests
             Environment.SetEnvironmentVariable("FENIX_REMOTE_CONFIG", remoteConfig);
             var refreshed = false;
             FirebaseFeatureFactory.FeatureToggleService().Refresh().Subscribe(_ => refreshed = true);
-            FrameLoop.RunUntil(() => refreshed);
+            // The fetch completes on a thread-pool continuation, not on the frame loop: wait in real time.
+            System.Threading.SpinWait.SpinUntil(() => refreshed, TimeSpan.FromSeconds(10));
         }
     }
 }

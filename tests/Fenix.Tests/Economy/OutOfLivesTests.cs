@@ -1,0 +1,40 @@
+using System.Linq;
+using GameServer;
+using NUnit.Framework;
+
+namespace Garvotor.Fenix.Tests.EconomyJobs
+{
+    public class OutOfLivesTests
+    {
+        /// <summary>Signs up, then the server takes every life and leaves this much gold; a new start shows it.</summary>
+        public static Game WithoutLives(int gold)
+        {
+            var email = Game.NewEmail();
+            var first = Game.Start();
+            first.SignUp(email);
+            first.Quit();
+            lock (Store.Gate)
+            {
+                var user = Store.Users.Values.Single(u => u.Email == email);
+                user.Lives = 0;
+                user.Items["gold"] = gold;
+            }
+            return Game.Start(keepPlayerPrefs: true);
+        }
+
+        [TestCase(100, "currentLivesText: 5", "goldAmount: 70")]
+        [TestCase(20, "ShopPopup(Clone)/closeButton", "goldAmount: 20")]
+        public void PayingToRefillFillsTheLivesWithEnoughGoldAndOpensTheShopWithout(int gold, string shown, string header)
+        {
+            var game = WithoutLives(gold);
+            var popup = game.Do("tap createGameButton");
+            var paid = game.Do("tap payToRefillButton");
+            game.Quit();
+
+            StringAssert.Contains("currentLivesText: 0", popup);
+            StringAssert.Contains("payToRefillButton", popup);
+            StringAssert.Contains(shown, paid);
+            StringAssert.Contains(header, paid);
+        }
+    }
+}
