@@ -62,7 +62,7 @@ namespace Example
 
         // What the editor's prefabs hold and a blank placeholder cannot: the image on the question
         // header's icon, and the parts below.
-        private static void FillPrefabs()
+        public static void FillPrefabs()
         {
             var question = Resources.Load<UnityQuestionView>("Prefabs/" + PrefabsMapper.GetName<UnityQuestionView>());
             var icon = question.GetComponentsInChildren<Transform>(true).First(t => t.name == "Icon").gameObject;

@@ -64,46 +64,16 @@ namespace Garvotor.Fenix.Tests.Presenters
         }
 
         /// <summary>
-        /// What the editor's prefabs hold and a blank placeholder cannot (as the start fills them;
-        /// each part only where missing, since the prefabs are shared): dock tabs that show their
-        /// selection by image (no animator), the streaks screen's three stages, the try-again
-        /// popup's display handler, the question header's icon image, and the battle screen's
-        /// category button images, score labels and animated chances labels.
+        /// The start's fill of the prefabs, and dock tabs that show their selection by image (no
+        /// animator), so a test can read it.
         /// </summary>
         private static void FillPrefabs()
         {
-            var dock = Prefab<UnityDockWidget>();
-            var tabs = (UnityDockWidget.DockButton[]) Tabs.GetValue(dock);
+            Scenes.FillPrefabs();
+            var tabs = (UnityDockWidget.DockButton[]) Tabs.GetValue(Prefab<UnityDockWidget>());
             for (var i = 0; i < tabs.Length; i++)
             {
                 tabs[i].animator = null;
-            }
-            var tryAgain = Prefab<UnityStreaksModeTryAgainModal>();
-            if (tryAgain.GetComponentInChildren<PopupDisplayHandler>(true) == null)
-            {
-                Resources.Load<PopupDisplayHandler>("Prefabs/popupDisplayHandler").transform.SetParent(tryAgain.transform, false);
-            }
-            var stages = Find<Transform>(Prefab<UnityStreaksModeScreen>(), "stagesContainer");
-            for (var stage = 2; stage >= 0 && stages.childCount < 3; stage--)
-            {
-                Resources.Load<UnityStageWidget>("Prefabs/stage" + stage).transform.SetParent(stages, false);
-            }
-            var battle = Prefab<UnityBattleModeView>();
-            var missing = new List<GameObject>();
-            missing.Add(Find<Transform>(Prefab<UnityQuestionView>(), "Icon").gameObject);
-            missing.AddRange(battle.GetComponentsInChildren<BattleCategoryButton>(true).Select(tile => Find<Button>(tile, "button").gameObject));
-            foreach (var needsImage in missing.Where(go => go.GetComponent<Image>() == null))
-            {
-                needsImage.AddComponent<Image>();
-            }
-            foreach (var number in battle.GetComponentsInChildren<AnimatedNumber>(true).Where(n => n.GetComponent<TextMeshProUGUI>() == null))
-            {
-                number.gameObject.AddComponent<TextMeshProUGUI>();
-            }
-            foreach (var chances in battle.GetComponentsInChildren<BattlePlayerWidget>(true).Select(player => Find<TextMeshProUGUI>(player, "playerChances"))
-                         .Where(label => label.GetComponent<Animator>() == null))
-            {
-                chances.gameObject.AddComponent<Animator>();
             }
         }
 
