@@ -1,11 +1,14 @@
 // Unity's part: the two scenes as the editor saved them, and the player settings.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
 using Garvotor.Fenix.ClassicMode.UnityDelivery.Modals;
 using Garvotor.Fenix.BattleMode.UnityDelivery;
+using Garvotor.Fenix.Inventory.Core.Domain;
 using Garvotor.Fenix.PlayerSettings.UnityDelivery.Views;
+using Garvotor.Fenix.Progress.UnityDelivery.Modals;
 using Garvotor.Fenix.Shared.Infrastructure.Service;
 using Garvotor.Fenix.Shared.UnityDelivery;
 using Garvotor.Fenix.Shared.UnityDelivery.Modals;
@@ -14,6 +17,11 @@ using Garvotor.Fenix.Social.UnityDelivery;
 using Garvotor.Fenix.StreaksMode.UnityDelivery;
 using Garvotor.Fenix.StreaksMode.UnityDelivery.Views;
 using Garvotor.Fenix.UnityDelivery.Widgets;
+using Crackme.SpriteLoaders;
+using Garvotor.Fenix.DevelopmentTools.DebugMenu;
+using Garvotor.Fenix.DevelopmentTools.DebugMenu.Components;
+using Garvotor.Fenix.DevelopmentTools.DebugMenu.Pages;
+using SocialModule.Presentation.Popups;
 using TMPro;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -39,6 +47,9 @@ namespace Example
             }
             Application.version = "1.0-RC";
             PlayerPrefs.SetString("api_environment", api);
+            // The dev microservices (item requests, teams' REST API) are answered by the same server stand-in.
+            PlayerPrefs.SetString("item_request_environment", api);
+            PlayerPrefs.SetString("social_teams_environment", api + "/");
         }
 
         /// <summary>
@@ -64,6 +75,15 @@ namespace Example
         // header's icon, and the parts below.
         public static void FillPrefabs()
         {
+            // The stage congratulations popup: one reward row per currency, keyed (and named) by its lowercase name, with its amount label.
+            var congratulations = Resources.Load<ProgressCongratulationsModal>("Prefabs/" + PrefabsMapper.GetName<ProgressCongratulationsModal>());
+            var rows = (List<RewardsItem>) congratulations.GetType()
+                .GetField("rewardsItems", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(congratulations);
+            foreach (var (row, currency) in rows.Zip(Enum.GetNames(typeof(Currency))).Where(r => r.First.key == null))
+            {
+                row.key = row.obj.name = currency.ToLower();
+                row.obj.AddComponent<TextMeshProUGUI>();
+            }
             var question = Resources.Load<UnityQuestionView>("Prefabs/" + PrefabsMapper.GetName<UnityQuestionView>());
             var icon = question.GetComponentsInChildren<Transform>(true).First(t => t.name == "Icon").gameObject;
             if (icon.GetComponent<Image>() == null)
@@ -77,12 +97,8 @@ namespace Example
             var stages = streaks.GetComponentsInChildren<Transform>(true).First(t => t.name == "stagesContainer");
             for (var i = 2; i >= 0 && stages.childCount < 3; i--)
                 Resources.Load<UnityStageWidget>("Prefabs/stage" + i).transform.SetParent(stages, false);
-            // The battle category tiles' buttons carry an image, as a button made in the editor does,
-            // and their animated scores a label.
+            // The battle category tiles' animated scores carry a label.
             var battle = Resources.Load<UnityBattleModeView>("Prefabs/" + PrefabsMapper.GetName<UnityBattleModeView>());
-            foreach (var tile in battle.GetComponentsInChildren<BattleCategoryButton>(true))
-            foreach (var button in tile.GetComponentsInChildren<Button>(true).Where(b => b.GetComponent<Image>() == null))
-                button.gameObject.AddComponent<Image>();
             // The account screen's country pop-up holds its cancel button and the country list, and starts closed.
             var account = Resources.Load<UserAccountSettingsView>("Prefabs/" + PrefabsMapper.GetName<UserAccountSettingsView>());
             var popUp = account.transform.Find("countrySelectorPopUp");
@@ -115,6 +131,27 @@ namespace Example
                     code.SetValue(item, key);
                     return item;
                 }).ToArray());
+            // The debug menu's general page holds its controls, each working on its own from its Awake.
+            var general = Resources.Load<DebugCanvas>("Prefabs/" + PrefabsMapper.GetName<DebugCanvas>()).GetComponentInChildren<GeneralPage>(true);
+            if (general.GetComponentInChildren<LanguageComponent>(true) == null)
+                foreach (var control in new Component[] {Resources.Load<ApiEnvironmentsComponent>("Prefabs/apiEnvironments"),
+                    Resources.Load<LanguageComponent>("Prefabs/language"), Resources.Load<TutorialComponent>("Prefabs/tutorial"),
+                    Resources.Load<CorrectAnswerComponent>("Prefabs/correctAnswer")})
+                    control.transform.SetParent(general.transform, false);
+            // The item requests' prefabs: the requestable items' sprites, and the popup of the lives teammates gave.
+            var itemSprites = Resources.Load<GameObject>("ItemRequestSprites");
+            if (itemSprites.GetComponent<SpriteLoader>() == null)
+                itemSprites.AddComponent<SpriteLoader>().Sprites = Resources.LoadAll<Sprite>("ItemRequestSprites");
+            var claim = Resources.Load<GameObject>("ItemRequestClaimPopup");
+            if (claim.GetComponent<ItemRequestRewardPopup>() == null)
+            {
+                var popup = claim.AddComponent<ItemRequestRewardPopup>();
+                popup.DescriptionText = Resources.Load<Text>("ItemRequestClaimPopup/descriptionText");
+                popup.OkButton = Resources.Load<Button>("ItemRequestClaimPopup/okButton");
+                popup.CloseButton = Resources.Load<Button>("ItemRequestClaimPopup/closeButton");
+                foreach (var part in new Component[] {popup.DescriptionText, popup.OkButton, popup.CloseButton})
+                    part.transform.SetParent(claim.transform, false);
+            }
         }
 
         // A scene object whose serialized fields hold placeholders.

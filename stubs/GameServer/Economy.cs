@@ -8,7 +8,9 @@ namespace GameServer;
 public static class Economy
 {
     public const int InitialGold = 100, GoldWhenWonGame = 20, CrownsWhenWonGame = 3, AnotherChanceCost = 10;
-    public const int LivesLimit = 5, SecondsBetweenRefills = 600, RefillLivesCost = 30, MaxStage = 40, LevelsPerStage = 6;
+    public const int LivesLimit = 5, RefillLivesCost = 30, MaxStage = 40, LevelsPerStage = 6;
+    /// <summary>FENIX_SECONDS_BETWEEN_REFILLS, else 600; a short one lets a lost life come back soon.</summary>
+    public static int SecondsBetweenRefills = int.TryParse(Environment.GetEnvironmentVariable("FENIX_SECONDS_BETWEEN_REFILLS"), out var seconds) ? seconds : 600;
     public static readonly Dictionary<string, int> PowerUpCosts = new() { ["bomb"] = 5, ["skip"] = 5, ["double_guess"] = 5, ["extra_time"] = 5 };
     public static readonly Dictionary<string, (int Cost, int Quantity)> Trades = new()
     {

@@ -32,6 +32,7 @@ Missions.Map(app);
 Classic.Map(app);
 Streaks.Map(app);
 Battles.Map(app);
+Social.Map(app);
 
 Console.WriteLine("Game server stand-in on http://127.0.0.1:" + port + "/api");
 app.Run();

@@ -1,5 +1,5 @@
 // Stand-in for the social module library (teams, chat, ranking, item requests): only the members this game calls.
-// Its screen and toasts: no backend here, so the screen stays empty.
+// Its screen and toasts: no backend here, so the screen holds only the item request tab once the game shows it.
 using System;
 using UnityEngine;
 
@@ -23,10 +23,22 @@ namespace SocialModule.Presentation
 
 namespace SocialModule.Presentation.Tabs
 {
+    /// <summary>The item request tab: a button asking the team for the item the game names; once asked, the item shows.</summary>
     public class SocialModuleTabsScreenController : MonoBehaviour
     {
         public void ShowItemRequestView(Action onShown)
         {
+            if (transform.Find("ItemRequestView") == null)
+            {
+                var view = new GameObject("ItemRequestView");
+                view.transform.SetParent(transform, false);
+                var requested = view.AddComponent<UnityEngine.UI.Text>();
+                var button = new GameObject("requestButton");
+                button.transform.SetParent(view.transform, false);
+                button.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(() =>
+                    SocialModule.RequestItem(itemId => requested.text = itemId));
+            }
+            onShown?.Invoke();
         }
     }
 

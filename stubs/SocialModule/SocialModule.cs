@@ -1,5 +1,6 @@
 // Stand-in for the social module library (teams, chat, ranking, item requests): only the members this game calls.
 using System;
+using System.Collections.Generic;
 using System.Reactive.Subjects;
 using ItemRequests;
 using SocialModule.Core.Domain.Events;
@@ -45,6 +46,19 @@ namespace SocialModule.Presentation
         public static void Disconnect() { UserId = null; }
         public static void SetUsername(string username) { Username = username; }
         public static void ItemToRequestIdProvider(Func<IObservable<string>> provider) { ItemIdProvider = provider; }
+
+        /// <summary>Item requests the player made to the team, by item id.</summary>
+        public static readonly List<string> RequestedItems = new List<string>();
+
+        /// <summary>Asks the game which item to request; the game may answer nothing (no request).</summary>
+        public static void RequestItem(Action<string> requested)
+        {
+            ItemIdProvider().Subscribe(itemId =>
+            {
+                RequestedItems.Add(itemId);
+                requested(itemId);
+            });
+        }
 
         /// <summary>Puts the module's screen under the container; its tabs come with it.</summary>
         public static SocialModuleLifeCycleScreen AddToParent(RectTransform parent)

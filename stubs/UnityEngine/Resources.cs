@@ -109,7 +109,7 @@ namespace UnityEngine
     // value, as an editor sets one item per value. A field of an abstract component type gets the first
     // concrete subclass from the type's own library, an array of them one of each. An object made for one
     // of the game's own components also carries an Animator and a Graphic (an Image), as the game's views
-    // find them there.
+    // find them there; so does a Button, as a button made in the editor draws with one.
     internal static class Placeholders
     {
         private static readonly Dictionary<Type, List<Type>> concrete = new Dictionary<Type, List<Type>>();
@@ -151,7 +151,7 @@ namespace UnityEngine
             {
                 go.AddComponent<Animator>();
             }
-            if (type.Assembly != typeof(Object).Assembly && go.GetComponent<UI.Graphic>() == null)
+            if ((type.Assembly != typeof(Object).Assembly || type == typeof(UI.Button)) && go.GetComponent<UI.Graphic>() == null)
             {
                 go.AddComponent<UI.Image>();
             }

@@ -16,7 +16,8 @@ namespace UnityEngine
     // screen is printed: one line per active object that shows something.
     public static class TextScreen
     {
-        public const int StillFrames = 60;
+        // Under a second, so a countdown ticking once a second (a popup's offer) leaves the screen still.
+        public const int StillFrames = 50;
         public const int MaxFrames = 600;
 
         public static void Run(TextReader input, TextWriter output)

@@ -97,6 +97,7 @@ using Garvotor.Fenix.Social.Core;
 using Garvotor.Fenix.Social.Core.Actions;
 using Garvotor.Fenix.Social.Core.Presentation.Navigation;
 using Garvotor.Fenix.Social.Core.Domain;
+using Garvotor.Fenix.Social.Core.Domain.Services;
 using Garvotor.Fenix.Social.Infrastructure;
 using Garvotor.Fenix.Social.Presentation;
 using Garvotor.Fenix.Social.UnityDelivery;
@@ -447,12 +448,14 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
             var socialRankingModal = CreateLazyView<RankingView>(NoModule());
             CreatePresenter(new RankingPresenter(socialRankingModal, socialModuleStarter,
                 actionProvider.RetrieveUserLocation(), socialContainer, rankingNavigator, loaderSpinner));
-            CreatePresenter(new HomePresenter(actionProvider.RetrieveGames(), actionProvider.ResumeGameIfPending(),
+            var homePresenter = CreatePresenter(new HomePresenter(actionProvider.RetrieveGames(), actionProvider.ResumeGameIfPending(),
                 actionProvider.HasEnoughCurrency(), featureChecker, bannerService, homeView, dockWidgetPresenter,
                 userHeaderPresenter, missionWidgetPresenterFactory, progressWidgetPresenterFactory,
                 outOfLivesPresenter, homeNavigator, actionProvider.SynchronizeInventory(),
                 AdsFactory.VipPassSubscriptionChecker(), featureService, backgroundSpinnerLoader, willyLoader,
                 tutorialEventPublisher, translator, battleButtonWidgetFactory));
+            var updateTeamUserLevel = new UpdateTeamUserLevel(InfrastructureFactory.SocialTeamsGateway(), actionProvider.RetrieveUserProgress(), apiErrors);
+            homePresenter.progressWidgetPresenter.OnLevelUpdate += _ => updateTeamUserLevel.Execute().Subscribe();
             var gamesNavigator = new GamesNavigator(navigator);
             CreatePresenter(new GamesPresenter(actionProvider.RetrieveGames(), actionProvider.ResumeGame(),
                 actionProvider.RetrieveGameSummary(),

@@ -34,5 +34,37 @@ namespace Garvotor.Fenix.Tests.EconomyJobs
             StringAssert.Contains("HomeScreen(Clone)/progressWidgetNew", back);
             StringAssert.DoesNotContain("CollectionsInventoryScreen", back);
         }
+
+        [Test]
+        public void ReachingTheStagesPointsAdvancesItOnTheServerAddsItsRewardsAndShowsTheCongratulations()
+        {
+            var email = Game.NewEmail();
+            var game = Game.Start();
+            game.SignUp(email);
+            User user;
+            lock (Store.Gate)
+            {
+                user = Store.Users.Values.Single(u => u.Email == email);
+                user.Points = Economy.StagePoints(1) - 1;
+            }
+            game.Quit();
+            game = Game.Start(true);
+            lock (Store.Gate)
+                user.Points = Economy.StagePoints(1);
+            game.Do("tap tabs3.button");
+            game.Do("tap tabs5.button");
+            var congratulations = game.Do("tap ProgressCharacterPopup(Clone)/continueButton");
+            game.Do("tap ProgressCongratulationsPopup(Clone)/continueButton");
+            var home = game.Do("tap CollectionsInventoryScreen(Clone)/close");
+            game.Quit();
+
+            Assert.AreEqual(2, user.Stage);
+            StringAssert.Contains("ProgressCongratulationsPopup(Clone)/completedCollectionNameText: TID_collection_01_name", congratulations);
+            StringAssert.Contains("ProgressCongratulationsPopup(Clone)/gold: x20", congratulations);
+            StringAssert.Contains("ProgressCongratulationsPopup(Clone)/bombs: x2", congratulations);
+            StringAssert.Contains("UserHeader(Clone)/goldAmount: 150", home);
+            StringAssert.Contains("userProfileWidget/levelLabel: 6", home);
+            StringAssert.DoesNotContain("ProgressCongratulationsPopup", home);
+        }
     }
 }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Garvotor.Fenix.Shared.Core.Factories;
 using Example;
 using NUnit.Framework;
 using UnityEngine;
@@ -27,6 +29,10 @@ namespace Garvotor.Fenix.Tests
         {
             if (!keepPlayerPrefs)
                 PlayerPrefs.DeleteAll();
+            // As in a new process: the tutorial publisher (one per process) would keep every earlier
+            // start's tutorial presenter as a handler, and those complete a step before it shows.
+            typeof(InfrastructureFactory).GetField("tutorialEventPublisher", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, null);
             var game = new Game();
             Scenes.SetPlayerSettings(TestServer.Url, null);
             Scenes.Open();

@@ -53,7 +53,7 @@ namespace Garvotor.Fenix.Progress.UnityDelivery.Modals
                 // matches, and two rewards with the same currency both write to the same row.
                 var widget = rewardsItems.First(r => r.key == reward.currency.ToString().ToLower()).obj;
                 widget.SetActive(true);
-                widget.GetComponentInChildren<TextMeshProUGUI>().text = "x" + reward.amount;
+                widget.GetComponentInChildren<TextMeshProUGUI>(true).text = "x" + reward.amount;
             });
         }
 

@@ -41,6 +41,7 @@ using Garvotor.Fenix.Shop.Infrastructure.UnityWrappers;
 using Garvotor.Fenix.Shop.Services;
 using Garvotor.Fenix.Social.Core.Actions;
 using Garvotor.Fenix.Social.Core.Domain;
+using Garvotor.Fenix.Social.Infrastructure;
 using Garvotor.Fenix.StreaksMode.Core;
 using Garvotor.Fenix.StreaksMode.Infrastructure;
 using Garvotor.Fenix.AppSettings.Core;
@@ -116,6 +117,7 @@ namespace Garvotor.Fenix.Shared.Core.Factories
         private static TutorialEventPublisher tutorialEventPublisher;
         private static TutorialService tutorialService;
         private static PendingGuessesRepository pendingGuessesRepository;
+        private static SocialTeamsGateway socialTeamsGateway;
 
         public static PushNotifications PushNotifications()
         {
@@ -239,6 +241,11 @@ namespace Garvotor.Fenix.Shared.Core.Factories
         public static FriendsGateway FriendsGateway()
         {
             return friendsGateway ?? (friendsGateway = new HttpFriendsGateway(ApiEnvironments(), PlayerDetails().GetId, HttpGateway()));
+        }
+
+        public static SocialTeamsGateway SocialTeamsGateway()
+        {
+            return socialTeamsGateway ?? (socialTeamsGateway = new HttpSocialTeamsGateway(SocialModuleConfiguration.TeamsEndPointRest, HttpGateway(), PlayerDetails()));
         }
 
         public static ProgressGateway ProgressGateway()

@@ -1,5 +1,6 @@
 using Garvotor.Fenix.Shared.Core.Factories;
 using SocialModule.Core.Service;
+using UnityEngine;
 
 namespace SocialModule.Core.Infrastructure
 {
@@ -13,11 +14,12 @@ namespace SocialModule.Core.Infrastructure
 
         private const string DevEndpoint = "https://item-request-dev.api.example:8080/api";
         private const string ProdEndpoint = "https://item-request.api.example/api";
+        private const string DevEndpointKey = "item_request_environment";
 
         public static ItemRequestConfirmationService Create()
         {
             var endpoint = InfrastructureFactory.ApiEnvironments().ShouldUseDevMicroservices()
-                ? DevEndpoint
+                ? PlayerPrefs.GetString(DevEndpointKey, DevEndpoint)
                 : ProdEndpoint;
             return instance ?? (instance = new ItemRequestConfirmationRestService(endpoint));
         }

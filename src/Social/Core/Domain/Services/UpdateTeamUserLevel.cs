@@ -30,7 +30,7 @@ namespace Garvotor.Fenix.Social.Core.Domain.Services
         {
             return retrieveUserProgress
                 .Execute()
-                .Do(userProgress => { socialTeamsModuleGateway.LevelUp(userProgress.GetLevel()); })
+                .SelectMany(userProgress => socialTeamsModuleGateway.LevelUp(userProgress.GetLevel()))
                 .PublishError(errorPublisher)
                 .AsUnitObservable();
         }
