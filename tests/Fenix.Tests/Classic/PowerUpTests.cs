@@ -68,5 +68,58 @@ namespace Garvotor.Fenix.Tests.Classic
             else
                 StringAssert.Contains("goldAmount: 100", game.Do("tap rateNegativeButton"));
         }
+
+        // Level 1 (one point) unlocks extra time and double chance.
+        [TestCase(0, "ExtraTimePopupNew(Clone)/goldCost: 5", 95)]
+        [TestCase(1, "ExtraTimePopupNew(Clone)/stockCost: x1", 100)]
+        public void ExtraTimeOfferedAfterTimeUpIsPaidFromStockElseGoldAndTheQuestionGoesOn(int stock, string cost, int gold)
+        {
+            var me = Play.Account();
+            Play.SetUp(me.Email, u =>
+            {
+                u.Points = 1;
+                u.Items["extra_time"] = stock;
+            });
+            var game = Play.Player(me.Email);
+            game.CreateRandomGame();
+            game.SpinToQuestion();
+            var offer = game.WaitForTimeUp();
+            var question = game.Do("tap ExtraTimePopupNew(Clone)/acceptButton");
+            game.Answer(false);
+            game.Do("tap AnotherChancePopUp(Clone)/closeButton");
+            var home = game.Do("tap rateNegativeButton");
+            StringAssert.Contains(cost, offer);
+            StringAssert.Contains("timerWidget.Text: 15", question);
+            StringAssert.Contains("firstAnswer/button [button]", question);
+            StringAssert.Contains("goldAmount: " + gold, home);
+            Play.SetUp(me.Email, u => Assert.AreEqual(0, u.Items["extra_time"]));
+        }
+
+        [TestCase(0, 95)]
+        [TestCase(1, 100)]
+        public void ADoubleChanceLetsAWrongFirstPickTryAgainPaidFromStockElseGold(int stock, int gold)
+        {
+            var me = Play.Account();
+            Play.SetUp(me.Email, u =>
+            {
+                u.Points = 1;
+                u.Items["double_guess"] = stock;
+            });
+            var game = Play.Player(me.Email);
+            game.CreateRandomGame();
+            game.SpinToQuestion();
+            game.Do("tap doubleGuess/button");
+            var retry = game.Answer(false);
+            game.Answer(true);
+            var board = game.Do("tap ratePositiveButton");
+            StringAssert.Contains("feedbackWidget/message: TID_try_again", retry);
+            Assert.AreEqual(3, retry.Split("Answer/button").Length - 1);
+            StringAssert.Contains("BoardScreen(Clone)/spinText: spinText active=spin", board);
+            Play.SetUp(me.Email, u =>
+            {
+                Assert.AreEqual(gold, u.Items["gold"]);
+                Assert.AreEqual(0, u.Items["double_guess"]);
+            });
+        }
     }
 }

@@ -92,5 +92,33 @@ namespace Garvotor.Fenix.Tests.Classic
             StringAssert.Contains("currentLivesText: 4", home);
             Assert.AreEqual(2, server.Turn);
         }
+
+        [Test]
+        public void TheWinningCrownAnswerShowsTheResultPopup()
+        {
+            // Five characters won and the crown bar one charge short: a right answer fills it, and
+            // the crown question of the sixth (science, the picker's last) wins the game.
+            var friend = Play.Account();
+            var game = Play.Player();
+            game.CreateFriendGame(friend.Username);
+            lock (GameServer.Store.Gate)
+            {
+                var nearEnd = game.ServerGame();
+                nearEnd.Crowns[1].AddRange(GameServer.Store.Categories.Take(5));
+                nearEnd.Charges[1] = 2;
+            }
+            game.PlayRight();
+            game.Do("wait 3");
+            game.Do("tap categories5.button");
+            game.Do("tap CharacterSelectorPopUp(Clone)/playButton");
+            game.Answer(true);
+            var result = game.Do("tap ratePositiveButton");
+            var server = game.ServerGame();
+            StringAssert.Contains("PopupEndOfGame(Clone)/title: TID_BINGO_YOU_WON", result);
+            StringAssert.Contains("PopupEndOfGame(Clone)/score: 6-0", result);
+            StringAssert.Contains("PopupEndOfGame(Clone)/opponentName: " + friend.Username, result);
+            Assert.AreEqual("ENDED", server.Status);
+            Assert.AreEqual(server.Players[1], server.Winner);
+        }
     }
 }
