@@ -93,9 +93,20 @@ namespace UnityEngine.Purchasing
             paidPurchases++;
         }
 
+        private static StoreController store;
+
+        /// <summary>Test hook: every subscription bought ends, as a store's does when its period runs out.</summary>
+        public static void EndSubscriptions()
+        {
+            foreach (var product in store?.products.all.Where(p => p.definition.type == ProductType.Subscription) ?? new Product[0])
+            {
+                product.receipt = null;
+            }
+        }
+
         public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
         {
-            var controller = new StoreController(listener, new ProductCollection(builder.products.ToArray()));
+            var controller = store = new StoreController(listener, new ProductCollection(builder.products.ToArray()));
             FrameLoop.Post(() => listener.OnInitialized(controller, new Extensions()));
         }
 

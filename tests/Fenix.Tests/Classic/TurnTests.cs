@@ -1,4 +1,5 @@
 using System.Linq;
+using Garvotor.Fenix.Shared.Core.Factories;
 using NUnit.Framework;
 
 namespace Garvotor.Fenix.Tests.Classic
@@ -61,7 +62,7 @@ namespace Garvotor.Fenix.Tests.Classic
             var board = game.Do("tap ratePositiveButton");
             var server = game.ServerGame();
             StringAssert.Contains("BoardScreen(Clone)/spinText: spinText active=spin", board);
-            Assert.AreEqual(1, server.Charges[1]);
+            Assert.AreEqual(1, server.Charges[server.PlayerNumber(InfrastructureFactory.PlayerDetails().GetId().Value)]);
         }
 
         [Test]

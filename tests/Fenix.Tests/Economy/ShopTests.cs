@@ -40,6 +40,7 @@ namespace Garvotor.Fenix.Tests.EconomyJobs
             var paid = game.Do("tap " + vipPass);
             var vip = game.Do("tap ShopPurchaseConfirmationPopup(Clone)/okButton");
             game.Quit();
+            UnityPurchasing.EndSubscriptions();
 
             StringAssert.Contains("ShopPurchaseConfirmationPopup(Clone)/text: PaymentDeclined", unpaid);
             StringAssert.Contains(vipPass, unpaid);

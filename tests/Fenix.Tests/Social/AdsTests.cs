@@ -19,6 +19,7 @@ namespace Garvotor.Fenix.Tests.Social
                 game.Do("tap BattleModeScreen(Clone)/closeButton");
             game?.Quit();
             game = null;
+            UnityPurchasing.EndSubscriptions();
         }
 
         /// <summary>What the ads stand-in was asked to show (loading and hiding left out) while play runs.</summary>
@@ -42,12 +43,11 @@ namespace Garvotor.Fenix.Tests.Social
             return ads;
         }
 
-        // The store's VIP pass outlives a reinstall, so a pass bought earlier in this process holds.
         private static bool Vip => AdsFactory.VipPassSubscriptionChecker().Check();
 
         private static string[] Interstitial(string placement)
         {
-            return Vip ? new string[0] : new[]
+            return new[]
             {
                 "Attempting to show interstitial: " + placement, "Interstitial shown: " + placement,
                 "Interstitial shown and On Close executed: " + placement
@@ -55,7 +55,7 @@ namespace Garvotor.Fenix.Tests.Social
         }
 
         [Test]
-        public void AMissedClassicTurnShowsTheInterstitialThenHomeShowsTheBannerUnlessVip()
+        public void AMissedClassicTurnShowsTheInterstitialThenHomeShowsTheBanner()
         {
             var game = Play.Player();
             game.CreateRandomGame();
@@ -65,7 +65,7 @@ namespace Garvotor.Fenix.Tests.Social
             string home = null;
             var ads = Ads(() => home = game.Do("tap rateNegativeButton"));
 
-            CollectionAssert.AreEqual(Vip ? new string[0] : new[]
+            CollectionAssert.AreEqual(new[]
             {
                 "Attempting to show interstitial: ClassicGame", "Interstitial shown: ClassicGame",
                 "Interstitial shown and On Close executed: ClassicGame",
@@ -86,7 +86,7 @@ namespace Garvotor.Fenix.Tests.Social
         }
 
         [Test]
-        public void ALostStreaksRunShowsTheInterstitialBeforeTheTryAgainUnlessVip()
+        public void ALostStreaksRunShowsTheInterstitialBeforeTheTryAgain()
         {
             game = Game.Start();
             game.SignUp(Game.NewEmail());
@@ -97,20 +97,15 @@ namespace Garvotor.Fenix.Tests.Social
             StringAssert.Contains("StreaksModeTryAgainPopUp(Clone)/tryAgainButton", tryAgain);
         }
 
-        // Runs last here: the pass it buys holds for the rest of the process.
         [Test]
         public void WithTheVipPassBoughtALostStreaksRunShowsNoInterstitial()
         {
             game = Game.Start();
             game.SignUp(Game.NewEmail());
             game.Do("tap tabs3.button");
-            // The shop offers the pass only to a player without it (one bought earlier in this process holds).
-            if (!Vip)
-            {
-                UnityPurchasing.PayNextPurchase();
-                game.Do("tap subscriptionItemPrefab(Clone)/purchaseButton");
-                game.Do("tap ShopPurchaseConfirmationPopup(Clone)/okButton");
-            }
+            UnityPurchasing.PayNextPurchase();
+            game.Do("tap subscriptionItemPrefab(Clone)/purchaseButton");
+            game.Do("tap ShopPurchaseConfirmationPopup(Clone)/okButton");
             game.Do("tap tabs5.button");
             string tryAgain = null;
             var ads = Ads(() => tryAgain = LoseAStreaksRun());
@@ -131,7 +126,7 @@ namespace Garvotor.Fenix.Tests.Social
         }
 
         [Test]
-        public void ABattleShowsTheInterstitialAfterTheChancesTheRemoteConfigNamesUnlessVip()
+        public void ABattleShowsTheInterstitialAfterTheChancesTheRemoteConfigNames()
         {
             game = Game.Start();
             game.SignUp(Game.NewEmail());
