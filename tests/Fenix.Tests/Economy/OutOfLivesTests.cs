@@ -36,5 +36,19 @@ namespace Garvotor.Fenix.Tests.EconomyJobs
             StringAssert.Contains(shown, paid);
             StringAssert.Contains(header, paid);
         }
+
+        [TestCase("tap nestedStreaksModeButton/button;wait 2;tap PopUpTriviathlonRules(Clone)/closeButton;tap gameStartButton")]
+        [TestCase("tap battleButtonWidget/BattleButton;wait 2;tap PopUpBattleModeRules(Clone)/closeButton;tap unityLobbyWidget/playButton")]
+        public void StreaksAndBattleOpenTheOutOfLivesPopupToo(string taps)
+        {
+            var game = WithoutLives(100);
+            string popup = null;
+            foreach (var tap in taps.Split(';'))
+                popup = game.Do(tap);
+            game.Quit();
+
+            StringAssert.Contains("currentLivesText: 0", popup);
+            StringAssert.Contains("payToRefillButton", popup);
+        }
     }
 }
