@@ -8,16 +8,7 @@ namespace Garvotor.Fenix.Tests.EconomyJobs
     {
         private static Game AtLevelOne(out User user)
         {
-            var email = Game.NewEmail();
-            var first = Game.Start();
-            first.SignUp(email);
-            first.Quit();
-            lock (Store.Gate)
-            {
-                user = Store.Users.Values.Single(u => u.Email == email);
-                user.Points = 1;
-            }
-            return Game.Start(keepPlayerPrefs: true);
+            return Game.SignedUpAndChanged(u => u.Points = 1, out user);
         }
 
         [Test]

@@ -1,5 +1,3 @@
-using System.Linq;
-using GameServer;
 using NUnit.Framework;
 
 namespace Garvotor.Fenix.Tests.EconomyJobs
@@ -9,17 +7,11 @@ namespace Garvotor.Fenix.Tests.EconomyJobs
         /// <summary>Signs up, then the server takes every life and leaves this much gold; a new start shows it.</summary>
         public static Game WithoutLives(int gold)
         {
-            var email = Game.NewEmail();
-            var first = Game.Start();
-            first.SignUp(email);
-            first.Quit();
-            lock (Store.Gate)
+            return Game.SignedUpAndChanged(user =>
             {
-                var user = Store.Users.Values.Single(u => u.Email == email);
                 user.Lives = 0;
                 user.Items["gold"] = gold;
-            }
-            return Game.Start(keepPlayerPrefs: true);
+            }, out _);
         }
 
         [TestCase(100, "currentLivesText: 5", "goldAmount: 70")]

@@ -38,17 +38,7 @@ namespace Garvotor.Fenix.Tests.EconomyJobs
         [Test]
         public void ReachingTheStagesPointsAdvancesItOnTheServerAddsItsRewardsAndShowsTheCongratulations()
         {
-            var email = Game.NewEmail();
-            var game = Game.Start();
-            game.SignUp(email);
-            User user;
-            lock (Store.Gate)
-            {
-                user = Store.Users.Values.Single(u => u.Email == email);
-                user.Points = Economy.StagePoints(1) - 1;
-            }
-            game.Quit();
-            game = Game.Start(true);
+            var game = Game.SignedUpAndChanged(u => u.Points = Economy.StagePoints(1) - 1, out var user);
             lock (Store.Gate)
                 user.Points = Economy.StagePoints(1);
             game.Do("tap tabs3.button");

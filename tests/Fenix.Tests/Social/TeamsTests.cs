@@ -36,16 +36,7 @@ namespace Garvotor.Fenix.Tests.Social
         /// <summary>Signs up, then the server leaves the player this many lives; a new start shows them.</summary>
         private static Game WithLives(int lives, out User user)
         {
-            var email = Game.NewEmail();
-            var first = Game.Start();
-            first.SignUp(email);
-            first.Quit();
-            lock (Store.Gate)
-            {
-                user = Store.Users.Values.Single(u => u.Email == email);
-                user.Lives = lives;
-            }
-            return Game.Start(keepPlayerPrefs: true);
+            return Game.SignedUpAndChanged(u => u.Lives = lives, out user);
         }
 
         [Test]

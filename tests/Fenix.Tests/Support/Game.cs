@@ -75,6 +75,23 @@ namespace Garvotor.Fenix.Tests
             return Do("tap okButton");
         }
 
+        /// <summary>
+        /// A new account signed up, then changed on the server; the start after it shows the change.
+        /// </summary>
+        public static Game SignedUpAndChanged(Action<GameServer.User> change, out GameServer.User user)
+        {
+            var email = NewEmail();
+            var first = Start();
+            first.SignUp(email);
+            first.Quit();
+            lock (GameServer.Store.Gate)
+            {
+                user = GameServer.Store.Users.Values.Single(u => u.Email == email);
+                change(user);
+            }
+            return Start(keepPlayerPrefs: true);
+        }
+
         public static string NewEmail()
         {
             return "p" + Guid.NewGuid().ToString("N").Substring(0, 10) + "@example.com";
