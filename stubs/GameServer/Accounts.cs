@@ -66,20 +66,22 @@ public static class Accounts
 
     /// <summary>
     /// By e-mail, with or without password (LoginErrorResponse codes: 301 no such user, 602 a
-    /// password is needed, 603 the account has none, 604 wrong password); or, when the client
-    /// refreshes its session, by user name from a device the account signed in on.
+    /// password is needed, 603 the account has none, 604 wrong password; none is needed from a
+    /// device the account is signed in on); or, when the client refreshes its session, by user name
+    /// from such a device.
     /// </summary>
     private static IResult LogIn(Call c)
     {
         var email = c.Body.Str("email");
         var password = c.Body.Str("password");
+        bool SignedInDevice(User u) => u.Devices.ContainsKey(c.Body["user_device"].Str("installation_id") ?? "");
         User user;
         if (email != null)
         {
             user = ByEmail(email);
             if (user == null)
                 return Http.Error(400, 301);
-            if (password == null && user.Password != null)
+            if (password == null && user.Password != null && !SignedInDevice(user))
                 return Http.Error(400, 602);
             if (password != null && user.Password == null)
                 return Http.Error(400, 603);
@@ -91,7 +93,7 @@ public static class Accounts
             user = Store.Users.Values.FirstOrDefault(u => Store.Same(u.Username, c.Body.Str("username")));
             if (user == null)
                 return Http.Error(400, 301);
-            if (!user.Devices.ContainsKey(c.Body["user_device"].Str("installation_id") ?? ""))
+            if (!SignedInDevice(user))
                 return Http.Error(400, 604);
         }
         AddDevice(user, c.Body["user_device"]);

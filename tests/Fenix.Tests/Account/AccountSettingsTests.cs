@@ -57,8 +57,12 @@ namespace Garvotor.Fenix.Tests.Account
             StringAssert.Contains("LandingScreen(Clone)/emailLogInButton", secondLanding);
         }
 
-        [Test]
-        public void FacebookIsLinkedFromAccountSettingsAndUnlinkedAgain()
+        /// <summary>
+        /// Unlinking logs in again by e-mail without a password, also for an account that has one.
+        /// </summary>
+        [TestCase(false)]
+        [TestCase(true)]
+        public void FacebookIsLinkedFromAccountSettingsAndUnlinkedAgain(bool withPassword)
         {
             var email = Game.NewEmail();
             var game = Game.Start();
@@ -67,6 +71,14 @@ namespace Garvotor.Fenix.Tests.Account
             try
             {
                 game.Do("tap tabs4.button");
+                if (withPassword)
+                {
+                    game.Do("tap accountButton");
+                    game.Do("type newPassword secret1");
+                    game.Do("type repeatNewPassword secret1");
+                    game.Do("tap saveButton");
+                    game.Do("tap ModalWidget(Clone)/okButton");
+                }
                 game.Do("tap accountButton");
                 var confirmation = game.Do("tap fbButton");
                 game.Do("tap ModalWidget(Clone)/okButton");

@@ -81,7 +81,10 @@ namespace Garvotor.Fenix.Tests.Presenters
         public void AnAccountWithAPasswordAsksForItAndSignsInWithIt()
         {
             var email = Game.NewEmail();
-            ServerUser(game.SignUp(email)).Password = "right-password";
+            var user = ServerUser(game.SignUp(email));
+            user.Password = "right-password";
+            // As on another device: the server knows this one no more.
+            user.Devices.Clear();
             var authentication = game.Presenter<AuthenticationPresenter>();
             authentication.Present();
             var view = game.View<AuthenticationView>();
