@@ -41,5 +41,22 @@ namespace Garvotor.Fenix.Tests.Classic
             StringAssert.Contains("selectedLanguage: Español", creation);
             Assert.AreEqual("ES", game.ServerGame().Language);
         }
+
+        [Test]
+        public void ThePopupAcceptedWithoutAPickKeepsTheLanguageItShowsAndAPickClosedWithoutOkIsDropped()
+        {
+            var game = Play.Player();
+            game.Do("tap createGameButton");
+            game.Do("tap languageButton");
+            game.Do("tap acceptButton");
+            game.Do("tap languageButton");
+            game.Do("tap languageES");
+            game.Do("tap closeButton");
+            game.Do("tap languageButton");
+            var creation = game.Do("tap acceptButton");
+            game.Do("tap gameCreationView/createGameButton");
+            StringAssert.Contains("selectedLanguage: English", creation);
+            Assert.AreEqual("EN", game.ServerGame().Language);
+        }
     }
 }

@@ -33,7 +33,8 @@ namespace Garvotor.Fenix.ClassicMode.Presentation.Modals
         public virtual void Present()
         {
             GetView().SetSupportedLanguages(gameLanguageService.SupportedLanguagesByCode());
-            GetView().SetSelectedLanguage(gameLanguageService.GetForClassicMode());
+            selectedCode = gameLanguageService.GetForClassicMode();
+            GetView().SetSelectedLanguage(selectedCode);
             GetView().Open();
         }
 
@@ -50,8 +51,6 @@ namespace Garvotor.Fenix.ClassicMode.Presentation.Modals
 
         public virtual void Accept()
         {
-            // selectedCode stays null if Accept comes before any Select, and keeps the last pick
-            // from an earlier opening.
             gameLanguageService.SetClassicModeOverride(selectedCode);
             Hide();
             OnClose();
