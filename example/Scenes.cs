@@ -6,9 +6,11 @@ using System.Linq;
 using System.Reflection;
 using Garvotor.Fenix.ClassicMode.UnityDelivery.Modals;
 using Garvotor.Fenix.BattleMode.UnityDelivery;
+using Garvotor.Fenix.Friends.UnityDelivery;
 using Garvotor.Fenix.Inventory.Core.Domain;
 using Garvotor.Fenix.PlayerSettings.UnityDelivery.Views;
 using Garvotor.Fenix.Progress.UnityDelivery.Modals;
+using Garvotor.Fenix.Progress.UnityDelivery.Widgets;
 using Garvotor.Fenix.Shared.Infrastructure.Service;
 using Garvotor.Fenix.Shared.UnityDelivery;
 using Garvotor.Fenix.Shared.UnityDelivery.Modals;
@@ -34,13 +36,14 @@ namespace Example
     {
         /// <summary>
         /// An RC version, so ApiEnvironments reads api_environment; the PlayerPrefs folder (null keeps
-        /// the one set); the data files shipped under src/Resources.
+        /// the one set); the data files shipped under src/Resources (the remote config unless one is set).
         /// </summary>
         public static void SetPlayerSettings(string api, string playerPrefsFolder)
         {
             var resources = Path.Combine(AppContext.BaseDirectory, "Resources");
             Environment.SetEnvironmentVariable("FENIX_RESOURCES_DIR", resources);
-            Environment.SetEnvironmentVariable("FENIX_REMOTE_CONFIG", Path.Combine(resources, "remote-config.json"));
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("FENIX_REMOTE_CONFIG")))
+                Environment.SetEnvironmentVariable("FENIX_REMOTE_CONFIG", Path.Combine(resources, "remote-config.json"));
             if (playerPrefsFolder != null)
             {
                 Environment.SetEnvironmentVariable("FENIX_PLAYERPREFS_DIR", playerPrefsFolder);
@@ -119,18 +122,28 @@ namespace Example
             // The classic language popup: one button item per supported language, each with its code.
             var languages = Resources.Load<UnityLanguageSelectionModal>("Prefabs/" + PrefabsMapper.GetName<UnityLanguageSelectionModal>());
             var items = typeof(UnityLanguageSelectionModal).GetField("languageItems", BindingFlags.Instance | BindingFlags.NonPublic);
-            var first = ((LanguageItem[]) items.GetValue(languages))[0];
+            var placeholders = (LanguageItem[]) items.GetValue(languages);
             var code = typeof(LanguageItem).GetField("languageCode", BindingFlags.Instance | BindingFlags.NonPublic);
-            if (first.GetComponent<Button>() == null)
-                first.gameObject.AddComponent<Button>();
-            if (first.LanguageCode() == null)
+            foreach (var placeholder in placeholders.Where(p => p.GetComponent<Button>() == null))
+                placeholder.gameObject.AddComponent<Button>();
+            if (placeholders[0].LanguageCode() == null)
                 items.SetValue(languages, new UnityGameLanguageService(null).SupportedLanguages.Keys.Select((key, i) =>
                 {
-                    var item = i == 0 ? first : Object.Instantiate(first, first.transform.parent);
+                    var item = i < placeholders.Length ? placeholders[i] : Object.Instantiate(placeholders[0], placeholders[0].transform.parent);
                     item.name = "language" + key;
                     code.SetValue(item, key);
                     return item;
                 }).ToArray());
+            // The collections and friends lists recycle a pool of their rows.
+            var collections = Resources.Load<UnityCollectionsView>("Prefabs/" + PrefabsMapper.GetName<UnityCollectionsView>()).GetScrollView();
+            var friends = Resources.Load<UnityFriendsView>("Prefabs/" + PrefabsMapper.GetName<UnityFriendsView>()).GetFriendsScrollView();
+            foreach (var (recycler, row) in new[] {(collections, Resources.Load<UnityCollectionWidget>("Prefabs/collectionWidget").gameObject),
+                (friends, Resources.Load<FriendWidget>("Prefabs/friendWidget").gameObject)})
+            {
+                recycler.tilePrefab = row;
+                recycler.tilePoolCount = 5;
+                recycler.tileSize = new Vector2(600, 100);
+            }
             // The debug menu's general page holds its controls, each working on its own from its Awake.
             var general = Resources.Load<DebugCanvas>("Prefabs/" + PrefabsMapper.GetName<DebugCanvas>()).GetComponentInChildren<GeneralPage>(true);
             if (general.GetComponentInChildren<LanguageComponent>(true) == null)

@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using System.Linq;
+using Example;
 using Garvotor.Fenix.Progress.UnityDelivery.Widgets;
 using Garvotor.Fenix.Shared.Presentation;
+using Garvotor.Fenix.Shared.UnityDelivery;
 using Garvotor.Fenix.Shared.UnityDelivery.Widgets.Scroll;
 using NUnit.Framework;
 using UnityEngine;
@@ -11,7 +13,8 @@ namespace Garvotor.Fenix.Tests.Presenters
 {
     /// <summary>
     /// A long list painted through the few pooled rows of the game's recycling scroll view, as the
-    /// collections screen uses it (rows of stage widgets, five in the pool, 100 units high).
+    /// collections screen of the start's prefabs holds it (rows of stage widgets, five in the pool, 100
+    /// units high).
     /// </summary>
     public class RecyclerScrollTests
     {
@@ -24,11 +27,8 @@ namespace Garvotor.Fenix.Tests.Presenters
         public void CreateList()
         {
             painted.Clear();
-            var prefab = Resources.Load<RecyclerViewScrollFenix>("Presenters/RecyclerScroll");
-            prefab.tilePrefab = Resources.Load<UnityCollectionWidget>("Presenters/CollectionTile").gameObject;
-            prefab.tilePoolCount = 5;
-            prefab.tileSize = new Vector2(600, TileHeight);
-            view = Object.Instantiate(prefab);
+            Scenes.FillPrefabs();
+            view = Object.Instantiate(Resources.Load<UnityCollectionsView>("Prefabs/" + PrefabsMapper.GetName<UnityCollectionsView>()).GetScrollView());
             recycler = new RecyclerScrollPresenterFactory().Create<UnityCollectionWidget>(view, (row, index, visible) => painted.Add((row, index, visible)));
         }
 
