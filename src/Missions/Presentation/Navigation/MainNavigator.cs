@@ -1,28 +1,19 @@
-using Garvotor.Fenix.Home.Presentation;
 using Garvotor.Fenix.Shared.Presentation.Navigation;
-using UniRx;
+using Garvotor.Fenix.StreaksMode.Presentation.Navigation;
 
 namespace Garvotor.Fenix.Missions.Presentation.Navigation
 {
     /// <summary>
     /// Leaves the missions and collections screens for home.
     /// </summary>
-    public class MainNavigator
+    public class MainNavigator : StreaksModeMainNavigator
     {
-        private readonly Navigator navigator;
-
         protected MainNavigator()
         {
         }
 
-        public MainNavigator(Navigator navigator)
+        public MainNavigator(Navigator navigator) : base(navigator)
         {
-            this.navigator = navigator;
-        }
-
-        public virtual void OnGoBack()
-        {
-            navigator.Navigate<HomePresenter>(presenter => presenter.Present()).Subscribe();
         }
     }
 }
