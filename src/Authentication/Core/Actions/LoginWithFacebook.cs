@@ -72,38 +72,36 @@ namespace Garvotor.Fenix.Authentication.Core.Actions
             return EntryPointObservableEx.PublishError(
                 authenticationGateway
                     .DoSocialLogin(facebookLoginResult.email, facebookLoginResult.userId, facebookLoginResult.language, facebookLoginResult.accessToken, pushNotifications.GetRegistrationData())
-                    .Do(HandleSuccessfullLogin(facebookLoginResult))
+                    .SelectMany(socialLoginResult => HandleSuccessfullLogin(facebookLoginResult, socialLoginResult))
                     .Select(socialLoginResult => new LoginWithFacebookResult((facebookLoginResult.cancelled ? Result.Cancelled : Result.Success), socialLoginResult.IsNewUser)),
                 errorPublisher);
         }
 
         /// <summary>
-        /// Runs as a side effect of the social login. The inner login is subscribed separately, so
-        /// Execute's result does not wait for it and does not see its errors.
+        /// Logs in locally after the social login, so Execute's result waits for the local login
+        /// and sees its errors.
         /// </summary>
-        private Action<SocialLoginResult> HandleSuccessfullLogin(FacebookLoginResult facebookLoginResult)
+        private IObservable<SocialLoginResult> HandleSuccessfullLogin(FacebookLoginResult facebookLoginResult, SocialLoginResult socialLoginResult)
         {
-            return socialLoginResult =>
+            // This check repeats the cancelled test in the caller, which already returns early
+            // for cancelled logins.
+            if (facebookLoginResult.cancelled)
             {
-                // This check repeats the cancelled test in the caller, which already returns early
-                // for cancelled logins.
-                if (facebookLoginResult.cancelled)
-                {
-                    return;
-                }
+                return Observable.Return(socialLoginResult);
+            }
 
-                UserProfile profile = UserProfile.FromFacebook(
-                    socialLoginResult.Id,
-                    socialLoginResult.Username,
-                    0,
-                    facebookLoginResult.userId,
-                    facebookLoginResult.fullName,
-                    true, true);
+            UserProfile profile = UserProfile.FromFacebook(
+                socialLoginResult.Id,
+                socialLoginResult.Username,
+                0,
+                facebookLoginResult.userId,
+                facebookLoginResult.fullName,
+                true, true);
 
-                // The link metric is reported only after the local login emits.
-                authenticationService.Login(socialLoginResult.Id, socialLoginResult.Email, profile, socialLoginResult.IsNewUser)
-                    .Subscribe(_ => metrics.LinkSocialAccount(Metrics.LinkSocialAccountLocation.Landing));
-            };
+            // The link metric is reported only after the local login emits.
+            return authenticationService.Login(socialLoginResult.Id, socialLoginResult.Email, profile, socialLoginResult.IsNewUser)
+                .Do(_ => metrics.LinkSocialAccount(Metrics.LinkSocialAccountLocation.Landing))
+                .Select(_ => socialLoginResult);
         }
     }
 }
