@@ -65,7 +65,13 @@ namespace Garvotor.Fenix.Authentication.Core.Infrastructure {
     }
 
     private void EmitUserDetails(IGraphResult result, IObserver<FacebookLoginResult> emitter) {
-      emitter.OnNext(FacebookLoginResult.From(result));
+      FacebookLoginResult loginResult;
+      try {
+        loginResult = FacebookLoginResult.From(result);
+      } catch (Exception) {
+        loginResult = FacebookLoginResult.CreateCancelled();
+      }
+      emitter.OnNext(loginResult);
       emitter.OnCompleted();
     }
 
