@@ -172,9 +172,9 @@ namespace Garvotor.Fenix.Authentication.Core.Service
 
         private void DoCampaignAuthentication()
         {
-            // GetId() returns a Maybe, so the campaign receives that Maybe's ToString text rather
-            // than the bare number.
-            campaignLogin.Login(playerDetails.GetId().ToString(), playerDetails.GetEmail());
+            // GetId() returns a Maybe, so its Value is unwrapped and the campaign receives the bare
+            // number as text.
+            campaignLogin.Login(playerDetails.GetId().Value.ToString(), playerDetails.GetEmail());
         }
 
         private void AddInitialBundleToUser(AddCurrency addCurrency)
