@@ -71,10 +71,10 @@ namespace Garvotor.Fenix.BattleMode.Presentation.Widget
         {
             if (hasEnoughLives())
             {
-                // Disabled before starting so repeated taps cannot start several battles; only
-                // Present enables it again.
+                // Disabled before starting so repeated taps cannot start several battles; Present
+                // or a failed start enables it again.
                 widget.DisableButton();
-                var subscribe = startBattle().Subscribe(OnBattleCreationSuccessful);
+                var subscribe = startBattle().Subscribe(OnBattleCreationSuccessful, _ => widget.EnableButton());
                 subscriptions.Add(subscribe);
             }
             else
