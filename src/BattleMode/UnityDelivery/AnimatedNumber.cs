@@ -33,6 +33,7 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery
 
         public void SetTarget(int value)
         {
+            animSubscription?.Dispose();
             target = value;
             AnimateIfNeeded();
         }
