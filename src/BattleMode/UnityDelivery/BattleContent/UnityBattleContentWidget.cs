@@ -17,13 +17,13 @@ namespace Garvotor.Fenix.BattleMode.UnityDelivery.BattleContent {
         public event Action<Category> OnCategoryClick;
 
         /// <summary>
-        /// Each button is bound once in Awake with the current value of OnCategoryClick, so
-        /// handlers should already be attached before this component wakes.
+        /// Each button is bound once in Awake to raise OnCategoryClick at click time, so
+        /// handlers may be attached before or after this component wakes.
         /// </summary>
         private void Awake() {
             categoryButtons.ForEach(
                 button => {
-                    button.BindButton(OnCategoryClick);
+                    button.BindButton(clicked => OnCategoryClick?.Invoke(clicked));
                 });
         }
 
