@@ -272,7 +272,7 @@ namespace Garvotor.Fenix.ClassicMode.Presentation
         public virtual void PresentThirdCharacterAlert(GameState gameState, Category category)
         {
             var disposable = PresentCharacterUnlock(gameState, category)
-                .Concat(Wait())
+                .SelectMany(_ => Wait())
                 .Do(_ => boardModal.ShowThirdCharacterAlert(Exit))
                 .Subscribe();
             tasks.Add(disposable);
