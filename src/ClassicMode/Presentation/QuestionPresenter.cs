@@ -261,7 +261,7 @@ namespace Garvotor.Fenix.ClassicMode.Presentation {
         private IDisposable AdvanceIncorrect(AnswerOrdinal playerGuess, QuestionView questionView, GuessResult guessResult) {
             questionView.StopClock();
             return questionView.ShowIncorrectFeedback(guessResult.CorrectAnswer, playerGuess)
-                .SelectMany(_ => DoPublish(new GuessEvent(guessResult.CorrectAnswer, true)))
+                .SelectMany(_ => DoPublish(new GuessEvent(guessResult.CorrectAnswer, false)))
                 .SubscribeToCompletion(() => TransitionToRate(false));
         }
         
