@@ -125,9 +125,10 @@ namespace Garvotor.Fenix.Friends.Presentation
             var searchedUsersSubscription = searchedUsers.Subscribe(users =>
                 searchResultsWidget.ShowUsersWithHeader(users, Header.Other));
 
-            // Both streams go into subscriptions, so Hide cancels any search still in flight.
-            subscriptions.Add(filteredSubscription);
-            subscriptions.Add(searchedUsersSubscription);
+            // Both streams go into searchSubscriptions, so a new query or Hide cancels any search
+            // still in flight.
+            searchSubscriptions.Add(filteredSubscription);
+            searchSubscriptions.Add(searchedUsersSubscription);
         }
 
         public virtual void Hide()
@@ -208,6 +209,7 @@ namespace Garvotor.Fenix.Friends.Presentation
         /// </summary>
         public void Filter(string query)
         {
+            searchSubscriptions.Dispose();
             var filteredFriends = filterFriends(query);
             if (query.IsEmpty())
             {
