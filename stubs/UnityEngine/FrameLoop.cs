@@ -51,6 +51,9 @@ namespace UnityEngine
 
         public static void Tick()
         {
+            // As on Unity's main thread, work posted to its synchronization context runs on a later frame.
+            if (!(SynchronizationContext.Current is MainThreadContext))
+                SynchronizationContext.SetSynchronizationContext(new MainThreadContext());
             Time.frames++;
             for (var count = posted.Count; count > 0 && posted.TryDequeue(out var action); count--)
             {
@@ -139,6 +142,11 @@ namespace UnityEngine
             {
                 Debug.LogException(e);
             }
+        }
+
+        private sealed class MainThreadContext : SynchronizationContext
+        {
+            public override void Post(SendOrPostCallback callback, object state) => FrameLoop.Post(() => callback(state));
         }
 
         private class Removal : IDisposable

@@ -117,11 +117,12 @@ namespace Garvotor.Fenix.Home.Presentation
             loader.Begin();
 
             var shareLongLink = GetShareLongLink();
-            // The continuation runs when the task finishes and may not be on Unity's main thread.
+            // The continuation runs when the task finishes, scheduled back on Unity's main thread.
             DynamicLinks.GetShortLinkAsync(shareLongLink, new DynamicLinkOptions
             {
                 PathLength = DynamicLinkPathLength.Short
-            }).ContinueWith(task => { ShareLink(task, shareLongLink); });
+            }).ContinueWith(task => { ShareLink(task, shareLongLink); },
+                System.Threading.Tasks.TaskScheduler.FromCurrentSynchronizationContext());
         }
 
         private void ShareLink(System.Threading.Tasks.Task<ShortDynamicLink> task, Uri shareLongLink)
