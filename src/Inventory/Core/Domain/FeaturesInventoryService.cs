@@ -72,7 +72,7 @@ namespace Garvotor.Fenix.Inventory.Core.Domain
         {
             // A missing key counts as disabled. Any value containing the text ENABLED counts as
             // enabled.
-            return features().Consumables.Get(consumableMapper.MapToKey(currency)).OrElse("DISABLED").Contains("ENABLED");
+            return features().ToMaybe().OrElse(new Actions.Messages.Features(null, null)).Consumables.Get(consumableMapper.MapToKey(currency)).OrElse("DISABLED").Contains("ENABLED");
         }
 
         private bool IsMainFeatureEnabled(string name)
