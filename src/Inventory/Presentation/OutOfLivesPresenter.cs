@@ -159,6 +159,7 @@ namespace Garvotor.Fenix.Inventory.Presentation
 		{
 			// The modal raises this after its close finishes, including from the close button and
 			// the back key.
+			Dispose();
 			WhenHidden();
 		}
 		
