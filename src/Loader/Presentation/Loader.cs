@@ -51,7 +51,7 @@ namespace Garvotor.Fenix.Loader.Presentation
                 // Completing the subject ends every loader shown through it.
                 loaderSubject.OnCompleted();
             });
-            return Observable.Zip(o1, o2, selector);
+            return Observable.Zip(o1, o2, selector).Finally(loaderSubject.OnCompleted);
         }
     }
 }
