@@ -15,6 +15,7 @@ namespace Garvotor.Fenix.Loader.UnityDelivery
         private CanvasGroup canvasGroup;
         private int inProgress;
         private DateTime beginTimestamp;
+        private IDisposable tween;
 
         private void Awake()
         {
@@ -53,7 +54,8 @@ namespace Garvotor.Fenix.Loader.UnityDelivery
             gameObject.SetActive(true);
             // The tween starts at the current alpha, so a fade that breaks off a running one goes
             // on smoothly from where it stopped.
-            RxTween.Make(canvasGroup.alpha, 1f, duration, Easings.QuadOut)
+            tween?.Dispose();
+            tween = RxTween.Make(canvasGroup.alpha, 1f, duration, Easings.QuadOut)
                 .Compose(UpdateAlpha)
                 .Subscribe();
         }
@@ -62,7 +64,8 @@ namespace Garvotor.Fenix.Loader.UnityDelivery
         {
             float duration = GetTweenDuration(0.15f);
             beginTimestamp = DateTime.UtcNow;
-            RxTween.Make(canvasGroup.alpha, 0, duration, Easings.QuadIn)
+            tween?.Dispose();
+            tween = RxTween.Make(canvasGroup.alpha, 0, duration, Easings.QuadIn)
                 .Compose(UpdateAlpha)
                 .SubscribeToCompletion(() => gameObject.SetActive(false));
         }
