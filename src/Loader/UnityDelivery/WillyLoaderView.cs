@@ -14,6 +14,7 @@ namespace Garvotor.Fenix.Loader.UnityDelivery
     {
         private int inProgress;
         private Animator animator;
+        private IDisposable hideSubscription;
 
         private void Awake()
         {
@@ -53,14 +54,17 @@ namespace Garvotor.Fenix.Loader.UnityDelivery
 
         private void Show()
         {
+            hideSubscription?.Dispose();
+            hideSubscription = null;
             gameObject.SetActive(true); 
         }
         
         private void Hide()
         {
             animator.SetTrigger("close");
-            // Each Hide adds a new subscription that deactivates the object on state machine exit.
-            animator.GetBehaviour<ObservableStateMachineTrigger>()
+            // Each Hide replaces the subscription that deactivates the object on state machine exit.
+            hideSubscription?.Dispose();
+            hideSubscription = animator.GetBehaviour<ObservableStateMachineTrigger>()
                 .OnStateMachineExitAsObservable()
                 .Subscribe(_ =>
                 {
