@@ -18,11 +18,12 @@ namespace  Garvotor.Fenix.Minishop.UnityDelivery {
         [SerializeField] private Material greyShadowMaterial;
         
         /// <summary>
-        /// Each call adds another click listener without removing earlier ones, so showing the same
-        /// widget twice makes one click run both callbacks.
+        /// Each call replaces the earlier click listener, so showing the same widget twice makes
+        /// one click run only the latest callback.
         /// </summary>
         public virtual void Show(int balance, Action onClickEvent, bool isEnabled) {
             text.text = GenerateButtonText(balance);
+            button.onClick.RemoveAllListeners();
             button.onClick.AddListener(() => { onClickEvent(); });
             button.interactable = isEnabled;
             SetBackgroundByState(isEnabled);
