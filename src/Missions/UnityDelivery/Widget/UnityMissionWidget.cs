@@ -109,11 +109,12 @@ namespace Garvotor.Fenix.Missions.UnityDelivery.Widget
         {
             collectHolder.SetActive(active);
             taskCounterHolder.SetActive(!active);
+            subscriptions.Dispose();
 
             if (active)
             {
-                // Each call with true starts new tweens and adds them to the disposer, so repeated
-                // calls stack subscriptions until the widget is disabled.
+                // Each call with true starts new tweens and adds them to the disposer; tweens from
+                // earlier calls are disposed first.
                 var colorSubscription = collectColorTween.Play().Subscribe();
                 var scaleSubscription = collectScaleTween.Play().Subscribe();
                 
