@@ -48,8 +48,8 @@ namespace Garvotor.Fenix.PlayerSettings.Presentation
 
         private readonly Func<List<Country>> availableCountries;
         /// <summary>
-        /// Set only by PresentBeforeLogout and never cleared here, so later exits from this
-        /// instance keep trying to log out once a password exists.
+        /// Set by PresentBeforeLogout and cleared by each plain Present, so only exits from a
+        /// screen opened for logout try to log out once a password exists.
         /// </summary>
         private bool mustLogout;
         private readonly LandingPresenter landingPresenter;
@@ -127,6 +127,7 @@ namespace Garvotor.Fenix.PlayerSettings.Presentation
         {
             // GetView must run before PresentFacebookSettings, which uses the link and unlink
             // presenters created there.
+            mustLogout = false;
             var accountSettingsView = GetView();
             PresentFacebookSettings();
             subscriptions.Add(retrieveAccountUserSettings()
@@ -289,13 +290,13 @@ namespace Garvotor.Fenix.PlayerSettings.Presentation
         }
 
         /// <summary>
-        /// Flags the logout before presenting, so returning from this screen logs out once a
+        /// Flags the logout once presented, so returning from this screen logs out once a
         /// password exists.
         /// </summary>
         public virtual void PresentBeforeLogout()
         {
-            mustLogout = true;
             Present();
+            mustLogout = true;
         }
     }
 }

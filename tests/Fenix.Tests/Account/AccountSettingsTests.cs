@@ -138,6 +138,10 @@ namespace Garvotor.Fenix.Tests.Account
             var game = Game.Start();
             game.SignUp(email);
             game.Do("tap tabs4.button");
+            // Opened once for a logout and left: the later visit saves a password without logging out.
+            game.Do("tap closeSession");
+            game.Do("tap ModalWidget(Clone)/okButton");
+            game.Do("tap backButton");
             game.Do("tap accountButton");
 
             game.Do("type userName " + taken.Split('@')[0]);
