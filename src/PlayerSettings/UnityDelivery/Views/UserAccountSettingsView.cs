@@ -91,8 +91,8 @@ namespace Garvotor.Fenix.PlayerSettings.UnityDelivery.Views
         }
 
 		/// <summary>
-		/// Country items are built only on the first call, so a different country list on later
-		/// calls is not picked up.
+		/// Country items are built only when none exist, so a different country list on a later
+		/// call before Hide is not picked up.
 		/// </summary>
 		public virtual void Show(string userName, string email, string userCountryCode, List<Country> countries)
 		{
@@ -119,9 +119,9 @@ namespace Garvotor.Fenix.PlayerSettings.UnityDelivery.Views
 			countries.FirstMaybe(aCountry => countryCode == aCountry.Code)
 				.Do(country => {
 					ShowCountry(countryCode, country.Name);
-					// Throws if the country exists but has no item, which happens when no flag
-					// sprite matched its code.
-					allCountryItems.First(item => item.Code == countryCode).SelectCountry();
+					// Selects nothing if the country exists but has no item, which happens when no
+					// flag sprite matched its code.
+					allCountryItems.FirstMaybe(item => item.Code == countryCode).Do(item => item.SelectCountry());
 				});
 		}
 
@@ -149,8 +149,9 @@ namespace Garvotor.Fenix.PlayerSettings.UnityDelivery.Views
 			gameObject.SetActive(false);
 			foreach (var countryItem in allCountryItems)
 			{
-				Destroy(countryItem);
+				Destroy(countryItem.gameObject);
 			}
+			allCountryItems.Clear();
 		}
 
         void SaveSettings()
