@@ -451,9 +451,9 @@ namespace Garvotor.Fenix.Shared.Core.Factories
 
         public static MinishopService MinishopService()
         {
-            // This passes the raw fields, not the accessors. If InventoryService() or
-            // AppSettingsService() has not run yet, null is passed in.
-            return minishopService ?? (minishopService = new MinishopService(inventoryService, appSettingsService));
+            // This goes through the accessors, so InventoryService() and AppSettingsService()
+            // are built here if they have not run yet.
+            return minishopService ?? (minishopService = new MinishopService(InventoryService(), AppSettingsService()));
         }
 
         public static MinishopGateway MinishopGateway()
