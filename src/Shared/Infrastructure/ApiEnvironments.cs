@@ -4,7 +4,7 @@ using UnityEngine;
 namespace Garvotor.Fenix.Shared.Infrastructure {
     public class ApiEnvironments
     {
-        public const string ProductionEnvironment = "http://api.game.example/api";
+        public const string ProductionEnvironment = "https://api.game.example/api";
         public const string DevelopmentEnvironment = "http://dev.game.example/api";        
         public const string ProxyEnvironment = "http://proxy.game.example:4000/fenix/api";
         public static string FenixProxyEnvironment = "http://dev.game.example:4000/fenix/api";
