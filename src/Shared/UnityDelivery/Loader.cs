@@ -44,9 +44,11 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
             SetRandomMessage();
             RegisterDeviceForPushNotifications();
             ApplySoundSetting();
-            // Main loads only after the toggle refresh emits, so an error from Refresh skips the
-            // subscribe callback and Main is never loaded.
-            var disposable = RefreshFeatureTogglesConfiguration().Subscribe(_ =>
+            // Main loads only after the toggle refresh emits; an error from Refresh is turned into a
+            // false result so Main still loads.
+            var disposable = RefreshFeatureTogglesConfiguration()
+                .Catch((Exception _) => Observable.Return(false))
+                .Subscribe(_ =>
             {
                 TimeLogger.StopWatch("Loader");
                 TimeLogger.StartWatch("Main Scene");
