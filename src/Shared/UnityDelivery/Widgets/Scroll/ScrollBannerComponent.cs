@@ -35,7 +35,8 @@ namespace Garvotor.Fenix.Shared.UnityDelivery.Widgets.Scroll
             bannerCachedSizeY = banner.sizeDelta.y;
             innerImageRectMaxOffset = innerImageRect.offsetMax;
             innerImageRectMinOffset = innerImageRect.offsetMin;
-            scrollBarChachedSizeY = scrollBar.sizeDelta.y;
+            if (scrollBar != null)
+                scrollBarChachedSizeY = scrollBar.sizeDelta.y;
         }
 
         public void ResetBanner()
