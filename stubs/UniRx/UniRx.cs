@@ -195,9 +195,9 @@ namespace UniRx
         public static IObservable<T> Catch<T, TException>(this IObservable<T> source,
             Func<TException, IObservable<T>> handler) where TException : Exception => Rx.Catch(source, handler);
 
-        // Subscribes again up to retryCount times after an error.
+        // Subscribes up to retryCount times in all, the first included.
         public static IObservable<T> Retry<T>(this IObservable<T> source, int retryCount) =>
-            Rx.Retry(source, retryCount + 1);
+            Rx.Retry(source, retryCount);
     }
     internal sealed class DoObservable<T> : IObservable<T>
     {

@@ -32,7 +32,7 @@ namespace Garvotor.Fenix.Social.Core.Actions
         {
             return claimPartialItemRequest
                 .Execute(contribution.Ids, contribution.ItemRequestId, contribution.ItemId)
-                .Retry(1)
+                .Retry(2)
                 .Subscribe(amountConfirmed => { ItemRequestRewardPopup.Show(socialModulePopupContainer.GetPopupContainer(), contribution, amountConfirmed); },
                     error =>
                     {
