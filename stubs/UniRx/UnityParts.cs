@@ -100,6 +100,8 @@ namespace UniRx
 
         public static IObservable<long> Timer(TimeSpan dueTime) => Rx.Timer(dueTime, TimeBased);
 
+        public static IObservable<long> Timer(TimeSpan dueTime, TimeSpan period) => Rx.Timer(dueTime, period, TimeBased);
+
         // Emits 0, 1, 2... on the first frame at or after each whole period since subscription.
         public static IObservable<long> Interval(TimeSpan period) =>
             Rx.Create<long>(observer =>
@@ -242,6 +244,24 @@ namespace UniRx
             });
 
         public static IObservable<Unit> OnClickAsObservable(this Button button) => button.onClick.AsObservable();
+    }
+
+    public static class DisposableExtensions
+    {
+        // Disposed when the component's GameObject is destroyed.
+        public static T AddTo<T>(this T disposable, Component component) where T : IDisposable
+        {
+            var trigger = component.GetComponent<DestroyTrigger>() ?? component.gameObject.AddComponent<DestroyTrigger>();
+            trigger.disposables.Add(disposable);
+            return disposable;
+        }
+
+        private class DestroyTrigger : MonoBehaviour
+        {
+            internal readonly System.Collections.Generic.List<IDisposable> disposables = new System.Collections.Generic.List<IDisposable>();
+
+            private void OnDestroy() => disposables.ForEach(disposable => disposable.Dispose());
+        }
     }
 
     // Keeps a coroutine waiting until the observable completes; an error is thrown into the coroutine.

@@ -34,8 +34,9 @@ namespace Garvotor.Fenix.Social.UnityDelivery {
 
       ConfigureRemoteEndpoint();
 
-      Observable.Timer(TimeSpan.FromSeconds(3))
-        .Subscribe(_ => PerformCheck());
+      Observable.Timer(TimeSpan.FromSeconds(3), TimeSpan.FromMilliseconds(RetryDelay))
+        .Subscribe(_ => PerformCheck())
+        .AddTo(this);
     }
 
     private void ConfigureRemoteEndpoint() {
@@ -62,7 +63,7 @@ namespace Garvotor.Fenix.Social.UnityDelivery {
 
     private void VerifyInternetReachability(NetworkReachability internetReachability) {
       if (IsNotAvailable(internetReachability)) {
-        hasInternet = false;
+        InternetUnavailable();
       } else {
         this.lastInternet.Where(lastInternet => HasConnectionTypeChanged(lastInternet, internetReachability))
           .Do(current => InternetUnavailable());
