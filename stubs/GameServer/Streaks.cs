@@ -65,7 +65,7 @@ public static class Streaks
         };
     }
 
-    /// <summary>"lost" on a wrong answer, "win" (stage unlocked) at the goal, else more questions.</summary>
+    /// <summary>"lost" on a wrong answer not saved by another chance, "win" (stage unlocked) at the goal, else more questions.</summary>
     private static IResult Guesses(Call c)
     {
         var user = c.User;
@@ -79,7 +79,7 @@ public static class Streaks
         {
             if (Store.IsRight(guess.Long("question_id"), guess.Long("guess_index", -1)))
                 game.Streak++;
-            else
+            else if (!guess.Bool("second_chance_used"))
                 lost = true;
         }
         Missions.Record(user, "STREAK_SINGLE_MODE", streakBefore: before, streak: game.Streak);

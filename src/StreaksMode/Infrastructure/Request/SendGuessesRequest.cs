@@ -27,10 +27,8 @@ namespace Garvotor.Fenix.StreaksMode.Infrastructure.Request
         public SendGuessesRequest(string languageCode, IEnumerable<PlayerGuess> gueses)
         {
             language = languageCode;
-            // Guesses marked with another chance are left out, so every entry sent has
-            // second_chance_used false.
-            answers = gueses.Where(guess => !guess.AnotherChanceUsed)
-                            .Select(entry => new AnswerRequest(entry.QuestionId,
+            // Every guess is sent, with second_chance_used set from AnotherChanceUsed.
+            answers = gueses.Select(entry => new AnswerRequest(entry.QuestionId,
                                                                entry.AnotherChanceUsed,
                                                                entry.AnswerIndex))
                             .ToList();
