@@ -316,10 +316,10 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
             // they are first created.
             tutorialView.SetUp(translator);
             tutorialView.SetView(homeView);
-            var countries = new CountryRepository();
-            var countryRepository = new CountryCodesRepository();
-            var retrieveCountries = new RetrieveCountries(countryRepository, new RetrieveCountryNames());
-            var saveUserAccountSettings = new SaveUserAccountSettings(settingsGateway, countries, apiErrors);
+            var countryRepository = new CountryRepository();
+            var countryCodesRepository = new CountryCodesRepository();
+            var retrieveCountries = new RetrieveCountries(countryCodesRepository, new RetrieveCountryNames());
+            var saveUserAccountSettings = new SaveUserAccountSettings(settingsGateway, countryRepository, apiErrors);
             Utils.TimeLogger.StartWatch("Presenters");
             Utils.TimeLogger.StartWatch("Presenters 1");
             // apiErrors is passed twice, in two different parameter positions; both receive the
@@ -331,8 +331,8 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
                 teamsAuthenticationService, progressPresenterService, gamesBadgeService, abTestingGateway,
                 progressGateway, livesRefillService,
                 appSettingsService, consumablesRepository, gameLanguageService, inventoryService,
-                battleGateway, battleRepository, questionService, friendInvitationReceiver, countries,
-                countryRepository, apiErrors);
+                battleGateway, battleRepository, questionService, friendInvitationReceiver, countryRepository,
+                countryCodesRepository, apiErrors);
 
             var retrieveAccountSettings =
                 new RetrieveAccountSettings(actionProvider.RetrieveUserLocation(), playerDetails);
