@@ -98,8 +98,8 @@ namespace Garvotor.Fenix.Social.UnityDelivery {
       return connectionDisposable != null;
     }
 
-    private static void Debug(string testping) {
-      System.Console.WriteLine(testping);
+    private static void Debug(string message) {
+      System.Console.WriteLine(message);
     }
 
     private IObservable<UniRx.Unit> ObserveInternetConnection() {
