@@ -182,6 +182,15 @@ namespace UnityEngine
     {
         private readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 
+        public Material(Material source)
+        {
+            ints = new Dictionary<string, int>(source.ints);
+        }
+
+        private Material()
+        {
+        }
+
         public void SetInt(string name, int value) => ints[name] = value;
     }
 

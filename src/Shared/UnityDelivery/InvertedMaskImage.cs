@@ -14,9 +14,9 @@ namespace Garvotor.Fenix.Shared.UnityDelivery
         {
             get
             {
-                // Overrides the stencil comparison on the material the base class returns for
-                // rendering.
-                var material = base.materialForRendering;
+                // Overrides the stencil comparison on a copy of the material the base class returns
+                // for rendering, which other images may share.
+                var material = new Material(base.materialForRendering);
                 material.SetInt("_StencilComp", (int)CompareFunction.NotEqual);
                 return material;
             }

@@ -118,5 +118,19 @@ namespace Garvotor.Fenix.Tests.Core
             Assert.That(world.Inventory.Get(Currency.Gold), Is.EqualTo(40));
             Assert.That(world.Server.Requests, Does.Contain("POST /inventory/refill-lives {\"item\":\"gold\",\"amount\":60}"));
         }
+
+        [Test]
+        public void PayingToRefillWithTooLittleGoldAddsNoLivesAndDoesNotTellTheServer()
+        {
+            var world = new CoreWorld("lives_enabled");
+            world.Server.Reply("GET", "/inventory", InventoryJson(0, 100));
+            world.Actions.AddCurrency().Execute(Currency.Gold, 59, AddCurrency.Concept.Shop);
+
+            Assert.Throws<NotEnoughCurrencyException>(() => CoreWorld.Run(world.Actions.PayToRefillLives().Execute()));
+
+            Assert.That(world.Inventory.Get(Currency.Lives), Is.EqualTo(0));
+            Assert.That(world.Inventory.Get(Currency.Gold), Is.EqualTo(59));
+            Assert.That(world.Server.Requests, Has.None.StartsWith("POST /inventory/refill-lives"));
+        }
     }
 }

@@ -47,10 +47,10 @@ namespace Garvotor.Fenix.Inventory.Core.Actions
                     // the server call fails, the local changes stay and the error goes to
                     // errorPublisher. Adds Limit lives on top of the current amount, not up to the
                     // limit.
-                    addLives(inventory.Lives.Limit);
                     // Throws NotEnoughCurrencyException when gold is below the cost, which aborts
-                    // the chain before the server is called.
+                    // the chain before lives are added and the server is called.
                     substractGolds(config.Cost);
+                    addLives(inventory.Lives.Limit);
                     return inventoryGateway.PayToRefillLives(config);
                 })
                 .AsUnitObservable()

@@ -69,12 +69,11 @@ namespace Garvotor.Fenix.Shared.UnityDelivery.CollapsableLayout
 
         private void SetHidden(bool hide)
         {
-            // While inactive the call is dropped and hidden is not updated, so the enable refresh
-            // applies the older state.
+            // While inactive only the state is kept; the enable refresh applies it.
+            hidden = hide;
             if (!gameObject.activeInHierarchy) return;
             collapseAnimation.SetBool("BlockOff", hide);
             collapseAnimation.SetBool("BlockOn", !hide);
-            hidden = hide;
         }
 
         private void RefreshHiddenAnimationState()
